@@ -29,6 +29,8 @@ namespace UnityEngine
         public static bool quit;
         public static int frameCount;
 
+        public static List<GameObject> Objects() { return objects.ToList(); }
+
         public static void RegisterScene(string name, Action build) { scenes[name] = build; }
 
         // Forgets every object and call, for a new start in the same process.
