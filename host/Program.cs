@@ -73,7 +73,7 @@ public static class Host
     // Puts the pointer down at a screen point, or at the screen position of a named object.
     static bool Point(string[] w, bool down)
     {
-        if (w.Length > 2) { Input.SetPointer(down, float.Parse(w[1], Inv), float.Parse(w[2], Inv)); return true; }
+        if (w.Length == 3 && float.TryParse(w[1], NumberStyles.Float, Inv, out _)) { Input.SetPointer(down, float.Parse(w[1], Inv), float.Parse(w[2], Inv)); return true; }
         var o = GameObject.Find(string.Join(" ", w.Skip(1)));
         if (o == null) { Console.WriteLine("No object named " + string.Join(" ", w.Skip(1))); return false; }
         Vector3 v = Camera.main.WorldToViewportPoint(o.transform.position);

@@ -1,0 +1,43 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// The one shared helper: builds a scene or boots the host, runs commands and keeps what they print.
+static class World
+{
+    public static void Scene(Action build)
+    {
+        Engine.Reset();
+        Engine.RegisterScene("Test", build);
+        Engine.LoadScene("Test", false);
+    }
+
+    // Boots the host on a fresh PlayerPrefs file, optionally seeded with "type key value" lines.
+    public static string Boot(params string[] prefs)
+    {
+        string file = Path.GetTempFileName();
+        File.WriteAllLines(file, prefs);
+        OnePF.OpenIAB.requested.Clear();
+        return Run(() => Host.Start(file));
+    }
+
+    public static string Run(params string[] commands)
+    {
+        return Run(() => { foreach (var c in commands) Host.Run(c); });
+    }
+
+    static string Run(Action act)
+    {
+        var old = Console.Out;
+        var text = new StringWriter();
+        Console.SetOut(text);
+        try { act(); } finally { Console.SetOut(old); }
+        return text.ToString();
+    }
+
+    public static GameObject Find(string name) { return GameObject.Find(name); }
+    public static DontDestroy Store { get { return Find("GlobalStore").GetComponent<DontDestroy>(); } }
+}
