@@ -62,12 +62,13 @@ public static class Scenes
         Obj("point1g", pages, -2, 0);
         Obj("point2g", pages, 2, 0, 0, "Untagged", false);
 
-        // Helicopter pages: h1-h3 on the first, h4-h6 132 units to the right.
+        // Helicopter pages: h1-h3 on the first, h4-h6 132 units to the right. No button stands at the
+        // view's centre x, which menu.cs reads as "no press yet".
         var select = Obj("SelectHelicopter", cam, 132, 0);
         Obj("selheli", select, 0, 15);
         for (int h = 1; h <= 6; h++)
         {
-            var button = Obj("select_h" + h, select, (h - 1) / 3 * 132 + ((h - 1) % 3 - 1) * 25, 0, 0, "Selector");
+            var button = Obj("select_h" + h, select, (h - 1) / 3 * 132 + ((h - 1) % 3 - 1) * 25 + 3, 0, 0, "Selector");
             Obj("glow_red", button, 0, 0, 0, "Untagged", h > 1);
             Obj("glow", button, 0, 0, 0, "Untagged", h == 1);
         }
@@ -76,8 +77,8 @@ public static class Scenes
         string[] controls = { "control_gyro", "control_keys", "control_joystik" }, glows = { "glow_accel", "glow_keys", "glow_joy" };
         for (int i = 0; i < 3; i++)
         {
-            Obj(controls[i], props, (i - 1) * 20, 8, 0, "Selector");
-            Obj(glows[i], props, (i - 1) * 20, 8, 0, "Untagged", false);
+            Obj(controls[i], props, (i - 1) * 20 + 3, 8, 0, "Selector");
+            Obj(glows[i], props, (i - 1) * 20 + 3, 8, 0, "Untagged", false);
         }
         Obj("line_point", Obj("line", props, 0, -10).Scaled(30, 1), 0, 0);
 
@@ -171,7 +172,7 @@ public static class Scenes
         background.GetComponent<parallax>().ParalaxFactor = 0.5f;
     }
 
-    // One layout serves every level: finish, two boxes and their slots to the right, two stars.
+    // One layout serves every level: finish, a box, its slot and a star on each side.
     static void Level()
     {
         Obj("finish", null, 0, -10);
@@ -183,23 +184,24 @@ public static class Scenes
         for (int i = 0; i < 2; i++)
         {
             float height = 1 + i;
-            var box = Obj("box", null, 15 + 10 * i, -13 + height / 2, 0, "Box").Scaled(1, height);
+            float side = 1 - 2 * i;
+            var box = Obj("box", null, 10 * side, -13 + height / 2, 0, "Box").Scaled(1, height);
             box.Add<Rigidbody>().useGravity = false;
             box.Add<Collider>();
             box.Add<MeshFilter>().mesh.bounds = new Bounds(Vector3.zero, new Vector3(1, height, 1));
             Obj("box_g", box, 0, 0, 0, "Untagged", false);
             Obj("glow2", box, 0, 0);
             Obj("glow3", box, 0, 0, 0, "Untagged", false);
-            var slot = Obj("box_in", null, 40 + 15 * i, -13 + height / 2, 0, "Box_in");
+            var slot = Obj("box_in", null, 18 * side, -13 + height / 2, 0, "Box_in");
             slot.Add<MeshFilter>().mesh.bounds = box.GetComponent<MeshFilter>().mesh.bounds;
             slot.Add<FixedJoint>().connectedBody = ground;
-            Obj("star", null, 8 + 27 * i, -6 + 2 * i, 0, "Bonus").Add<Animation>();
+            Obj("star", null, 5 * side, -8, 0, "Bonus").Add<Animation>();
         }
         var back = Obj("arrow_back", null, -3, -8, 0, "Untagged", false).Scaled(3, 3);
         back.Add<Collider>().isTrigger = true;
         back.Add<Animation>();
         back.Add<arrow_fade>();
-        var arrow = Obj("arrow", null, 40, -9).Scaled(2, 2);
+        var arrow = Obj("arrow", null, 18, -10).Scaled(2, 2);
         arrow.Add<Collider>().isTrigger = true;
         arrow.Add<Animation>();
         arrow.Add<arrow_fade>();

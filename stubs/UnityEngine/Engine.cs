@@ -169,6 +169,7 @@ namespace UnityEngine
                     rb.velocity = (rb.velocity + a * dt) * Math.Max(0, 1 - rb.drag * dt);
                     rb.transform.position = rb.transform.position + rb.velocity * dt;
                 }
+                else rb.velocity = Vector3.zero;
                 rb.force = Vector3.zero;
             }
             foreach (var j in Live<Joint>().OrderBy(j => j is SpringJoint ? 0 : 1))
@@ -179,8 +180,11 @@ namespace UnityEngine
                     Rigidbody other = s.connectedBody;
                     Vector3 own = s.transform.position, d = other.transform.position - own;
                     if (other.isKinematic || d.magnitude <= s.maxDistance) continue;
-                    other.transform.position = own + (s.maxDistance > 0 ? d * (s.maxDistance / d.magnitude) : Vector3.zero);
-                    other.velocity = s.rigidbody ? s.rigidbody.velocity : Vector3.zero;
+                    Vector3 dir = d / d.magnitude, ownVelocity = s.rigidbody ? s.rigidbody.velocity : Vector3.zero;
+                    other.transform.position = own + dir * s.maxDistance;
+                    // Only the velocity away from the joint is taken off, so the body swings.
+                    float away = dir.x * (other.velocity.x - ownVelocity.x) + dir.y * (other.velocity.y - ownVelocity.y) + dir.z * (other.velocity.z - ownVelocity.z);
+                    if (away > 0) other.velocity = other.velocity - dir * away;
                 }
                 else if (j.rigidbody && !j.rigidbody.isKinematic)
                 {
