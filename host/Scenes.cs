@@ -149,7 +149,10 @@ public static class Scenes
         Obj("iskry", null, 0, 0, -7, "Untagged", false);
         var wreck = Obj("heli_destroy", null, 0, 50, 0, "Untagged", false);
         wreck.Add<Animation>();
-        for (int d = 1; d <= 5; d++) Obj("heli_destroy_" + d, wreck, (d - 3) * 0.5f, 0.3f * (d % 2), 0, "Untagged", false).Add<Rigidbody>().isKinematic = true;
+        for (int d = 1; d <= 5; d++) {
+            var piece = Obj("heli_destroy_" + d, wreck, (d - 3) * 0.5f, 0.3f * (d % 2), 0, "Untagged", false).Add<Rigidbody>();
+            piece.isKinematic = true; piece.mass = 20;
+        }
         Obj("explosion", wreck, 0, 0, 0, "Untagged", false);
         Sound("crash_sound");
 
