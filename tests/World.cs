@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -38,6 +39,25 @@ static class World
         return text.ToString();
     }
 
+    // Runs the host as a child process, for jobs that end the process.
+    public static string Process(string file, string commands, out int exitCode)
+    {
+        var start = new ProcessStartInfo("dotnet", typeof(Host).Assembly.Location)
+        {
+            RedirectStandardInput = true, RedirectStandardOutput = true, UseShellExecute = false
+        };
+        start.Environment["PREFS_FILE"] = file;
+        using var process = System.Diagnostics.Process.Start(start);
+        process.StandardInput.Write(commands.Replace(";", "\n"));
+        process.StandardInput.Close();
+        string output = process.StandardOutput.ReadToEnd();
+        process.WaitForExit();
+        exitCode = process.ExitCode;
+        return output;
+    }
+
     public static GameObject Find(string name) { return GameObject.Find(name); }
+    public static bool Shown(string name) { return Find(name).renderer.enabled; }
+    public static GameObject Child(string parent, string name) { return menu.FindChild(Find(parent), name); }
     public static DontDestroy Store { get { return Find("GlobalStore").GetComponent<DontDestroy>(); } }
 }
