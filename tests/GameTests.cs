@@ -4,19 +4,6 @@ using Xunit;
 
 public class GameTests
 {
-    // Boots, then starts a level as menu.cs does: the choices in GlobalStore, then the Game scene.
-    static DontDestroy Level(string control = "keys", int heli = 0, int level = 1, params string[] prefs)
-    {
-        World.Boot(prefs);
-        World.Run("frames 2");
-        var store = World.Store;
-        store.control_type = control;
-        store.current_heli = heli;
-        store.current_level = level;
-        Application.LoadLevel("Game");
-        World.Run("frames 90");
-        return store;
-    }
     static Transform Heli { get { return World.Find("heli").transform; } }
     static GameObject[] Tagged(string tag) { return GameObject.FindGameObjectsWithTag(tag); }
     static void Put(Transform t, float x, float y) { t.position = new Vector3(x, y, t.position.z); }
@@ -32,7 +19,7 @@ public class GameTests
     [Fact]
     public void LevelStartPlacesHudControlsAndHelicopterByFinish()
     {
-        var store = Level("keys");
+        var store = World.Level("keys");
         Assert.Equal(new[] { "Game", "Level_1" }, Engine.loadedScenes);
         Assert.Equal(-44.44f, World.Find("menu_s").transform.localPosition.x, 2);
         Assert.Equal(44.44f - 39.5f, World.Find("skip").transform.localPosition.x, 2);
@@ -45,7 +32,7 @@ public class GameTests
         Assert.False(World.Shown("overlay"));
         Assert.Equal(0.3f, Sound("rotor_sound").volume, 2);
 
-        Level("joy");
+        World.Level("joy");
         Assert.True(World.Shown("joy_left") && !World.Shown("button_up"));
     }
 
@@ -54,7 +41,7 @@ public class GameTests
     [InlineData(6, "heli_side6")]
     public void CurrentHeliChoosesItsModel(int heli, string model)
     {
-        Level("keys", heli);
+        World.Level("keys", heli);
         Assert.Equal(new[] { model }, Enumerable.Range(1, 6).Select(h => "heli_side" + h).Where(n => World.Find(n) != null));
         Assert.Null(World.Find("heli3D1"));
     }
@@ -62,7 +49,7 @@ public class GameTests
     [Fact]
     public void KeysAndButtonsLiftAndSteerTurnAndRaiseRotorPitch()
     {
-        Level("keys");
+        World.Level("keys");
         float y = Heli.position.y;
         World.Run("key UpArrow 60");
         Assert.True(Heli.position.y > y + 1);
@@ -85,13 +72,13 @@ public class GameTests
     [Fact]
     public void TiltWithATapAndTheJoystickFly()
     {
-        Level("accel");
+        World.Level("accel");
         float y = Heli.position.y;
         World.Run("tilt 0.5", "press 1000 600", "frames 90", "release");
         Assert.True(Heli.position.y > y + 1);
         Assert.True(Heli.position.x > 0.5f);
 
-        Level("joy");
+        World.Level("joy");
         y = Heli.position.y;
         World.Run("press 200 150", "frames 1", "move 200 250", "frames 60");
         Assert.Equal(14, World.Find("joy_left").transform.localScale.y);
@@ -101,7 +88,7 @@ public class GameTests
     [Fact]
     public void NoSidewaysForceNearFinishAndASoftCeiling()
     {
-        Level("keys");
+        World.Level("keys");
         World.Run("key RightArrow 60");
         Assert.Equal(-0.15f, Heli.position.x, 3);
         Put(Heli, 5, 12);
@@ -112,7 +99,7 @@ public class GameTests
     [Fact]
     public void TiltOverHalfSetsDamageFifty()
     {
-        var store = Level("keys", 6);
+        var store = World.Level("keys", 6);
         store.curhelimaxdamage = 150;
         Heli.rotation = Quaternion.Euler(0, 0, 70);
         World.Run("frames 3");
@@ -122,7 +109,7 @@ public class GameTests
     [Fact]
     public void HookTakesBoxAndSlotOfItsHeightTakesItUntilTheLevelIsFull()
     {
-        Level("keys");
+        World.Level("keys");
         var box = Tagged("Box").OrderByDescending(b => b.transform.position.x).First();
         Carry(10, -9.6f);
         World.Run("frames 90");
@@ -148,7 +135,7 @@ public class GameTests
     [Fact]
     public void SlotOfAnotherHeightRefusesABoxAndABoxWithoutHingeDrops()
     {
-        Level("keys");
+        World.Level("keys");
         Carry(10, -9.6f);
         World.Run("frames 90");
         Carry(-18, -9.1f);
@@ -166,7 +153,7 @@ public class GameTests
     [Fact]
     public void StarNearbyIsCollectedOnce()
     {
-        Level("keys");
+        World.Level("keys");
         var star = Tagged("Bonus").OrderByDescending(b => b.transform.position.x).First();
         Put(Heli, 5, -7);
         World.Run("frames 130");
@@ -186,7 +173,7 @@ public class GameTests
     [InlineData(0, 0, 3)]
     public void FinishWithAllSlotsFilledShowsStarGlowsByShare(int collected, int stars, int glows)
     {
-        var store = Level("keys");
+        var store = World.Level("keys");
         foreach (var o in Tagged("Bonus").Concat(Tagged("Box_in"))) o.tag = "Untagged";
         for (int i = 0; i < stars; i++)
         {
@@ -217,7 +204,7 @@ public class GameTests
     [Fact]
     public void RotorOnTerrainAddsDamageWithSparksThatFallsAwayAfter()
     {
-        var store = Level("keys");
+        var store = World.Level("keys");
         Heli.GetComponent<Rigidbody>().isKinematic = true;
         Put(Heli, 30, -13.4f);
         World.Run("frames 30");
@@ -237,7 +224,7 @@ public class GameTests
     [InlineData(29, 30, false)]
     public void CrashBlowsUpAndOffersSkipOnlyOnTheNextUnplayedLevel(int played, int level, bool skip)
     {
-        var store = Level("keys", 0, level, "int played_levels " + played);
+        var store = World.Level("keys", 0, level, "int played_levels " + played);
         Put(Heli, 30, -13.4f);
         World.Run("frames 70");
         Assert.Equal(1000, store.damage);
@@ -255,7 +242,7 @@ public class GameTests
     [Fact]
     public void CameraFollowsSidewaysWithinTheMarkersAndParallaxFollowsIt()
     {
-        Level("keys");
+        World.Level("keys");
         var cam = World.Find("Main Camera").transform;
         Heli.GetComponent<Rigidbody>().isKinematic = true;
         Put(Heli, 30, -5);

@@ -56,6 +56,19 @@ static class World
         return output;
     }
 
+    // Boots, then starts a level as menu.cs does: the choices in GlobalStore, then the Game scene.
+    public static DontDestroy Level(string control = "keys", int heli = 0, int level = 1, params string[] prefs)
+    {
+        Boot(prefs);
+        Run("frames 2");
+        var store = Store;
+        store.control_type = control;
+        store.current_heli = heli;
+        store.current_level = level;
+        Application.LoadLevel("Game");
+        Run("frames 90");
+        return store;
+    }
     public static GameObject Find(string name) { return GameObject.Find(name); }
     public static bool Shown(string name) { return Find(name).renderer.enabled; }
     public static GameObject Child(string parent, string name) { return menu.FindChild(Find(parent), name); }
