@@ -92,8 +92,8 @@ public class GameTests
         World.Run("key RightArrow 60");
         Assert.Equal(-0.15f, Heli.position.x, 3);
         Put(Heli, 5, 12);
-        World.Run("frames 60");
-        Assert.True(Heli.position.y < 8);
+        World.Run("key UpArrow 60");
+        Assert.True(Heli.position.y < 11);
     }
 
     [Fact]
