@@ -66,7 +66,6 @@ namespace UnityEngine
     // Orthographic, looking along +z, height 2 x orthographicSize, width by the screen's aspect.
     public class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 5;
         public static Camera main
         {

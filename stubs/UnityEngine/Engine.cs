@@ -27,7 +27,6 @@ namespace UnityEngine
 
         public static readonly List<string> loadedScenes = new List<string>();
         public static bool quit;
-        public static int frameCount;
 
         public static List<GameObject> Objects() { return objects.ToList(); }
 
@@ -37,7 +36,7 @@ namespace UnityEngine
         public static void Reset()
         {
             objects.Clear(); destroyQueue.Clear(); calls.Clear(); routines.Clear(); pendingScenes.Clear();
-            touching.Clear(); loadedScenes.Clear(); quit = false; frameCount = 0; fixedTime = 0; Time.timeScale = 1;
+            touching.Clear(); loadedScenes.Clear(); quit = false; fixedTime = 0; Time.timeScale = 1;
             Input.Clear();
         }
 
@@ -114,7 +113,6 @@ namespace UnityEngine
         // One frame of the given length in seconds, scaled by Time.timeScale.
         public static void Frame(float seconds)
         {
-            frameCount++;
             Time.deltaTime = seconds * Time.timeScale;
             foreach (var b in Running()) if (!b.started) { b.started = true; Send(b, "Start"); }
             fixedTime += Time.deltaTime;
@@ -247,7 +245,7 @@ namespace UnityEngine
         public static int sleepTimeout;
     }
 
-    public enum KeyCode { None, UpArrow, DownArrow, RightArrow, LeftArrow, Escape, Space, Return }
+    public enum KeyCode { UpArrow, RightArrow, LeftArrow, Escape }
 
     public struct Touch
     {
