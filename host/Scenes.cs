@@ -83,7 +83,9 @@ public static class Scenes
         Obj("line_point", Obj("line", props, 0, -10).Scaled(30, 1), 0, 0);
 
         Obj("logo", null, 0, 40, -10);
-        Obj("touch", null, 0, -40, -10).Add<Tween>().scale = new Vector3(1.2f, 1.2f, 1);
+        var pulse = Obj("touch", null, 0, -40, -10).Add<Tween>();
+        pulse.scale = new Vector3(1.2f, 1.2f, 1);
+        pulse.time = 1;
         Obj("copyright", null, 0, -50, -10);
         var title = Obj("title_heli", null, 0, 20, -10);
         title.Add<Animation>();
