@@ -19,7 +19,7 @@ public static class Scenes
     static GameObject Obj(string name, GameObject parent, float x, float y, float z = 0, string tag = "Untagged", bool visible = true)
     {
         var o = new GameObject(name) { tag = tag };
-        o.transform.SetParent(parent ? parent.transform : null, false);
+        o.transform.SetParent(parent ? parent.transform : null);
         o.transform.localPosition = new Vector3(x, y, z);
         o.AddComponent<Renderer>().enabled = visible;
         return o;
@@ -129,7 +129,7 @@ public static class Scenes
 
         var helicopter = Obj("Helicopter", null, 0, 20);
         var heli = new GameObject("heli");
-        heli.transform.SetParent(helicopter.transform, false);
+        heli.transform.SetParent(helicopter.transform);
         heli.Add<LineRenderer>();
         var body = heli.Add<Rigidbody>();
         body.isKinematic = true; body.mass = 45; body.drag = 2;

@@ -1,6 +1,6 @@
 // Small working replacement for the iTween tweening library (not served by any registry): MoveTo,
-// ScaleTo, RotateTo and FadeTo with the arguments that src/ passes. Each tween is a component on its
-// object, advanced each frame on scaled time; at its end it sets the target exactly.
+// ScaleTo, RotateTo (local angles) and FadeTo with the arguments that src/ passes. Each tween is a
+// component on its object, advanced each frame on scaled time; at its end it sets the target exactly.
 using System;
 using System.Collections;
 using System.Linq;
@@ -55,7 +55,7 @@ public class iTween : MonoBehaviour
     {
         if (kind == "move") return local ? transform.localPosition : transform.position;
         if (kind == "scale") return transform.localScale;
-        if (kind == "rotate") return local ? transform.localEulerAngles : transform.eulerAngles;
+        if (kind == "rotate") return transform.localEulerAngles;
         var r = Renderers().FirstOrDefault();
         return new Vector3(r ? r.material.color.a : 1, 0, 0);
     }

@@ -18,8 +18,7 @@ namespace UnityEngine
     public class LineRenderer : Renderer
     {
         public Vector3[] points = new Vector3[2];
-        public float startWidth, endWidth;
-        public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
+        public void SetWidth(float start, float end) { }
         public void SetVertexCount(int count) { Array.Resize(ref points, count); }
         public void SetPosition(int index, Vector3 position) { points[index] = position; }
     }

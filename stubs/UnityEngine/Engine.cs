@@ -72,7 +72,7 @@ namespace UnityEngine
         static void Remove(GameObject o)
         {
             foreach (var child in o.transform.children.ToList()) Remove(child.gameObject);
-            o.transform.SetParent(null, false);
+            o.transform.SetParent(null);
             o.destroyed = true;
             foreach (var c in o.components) c.destroyed = true;
             objects.Remove(o);

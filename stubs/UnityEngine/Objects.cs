@@ -112,13 +112,12 @@ namespace UnityEngine
         public Quaternion localRotation = Quaternion.identity;
         public Vector3 localScale = new Vector3(1, 1, 1);
 
-        public void SetParent(Transform p, bool worldPositionStays)
+        // Keeps the local position, as the engine does with worldPositionStays false.
+        public void SetParent(Transform p)
         {
-            Vector3 world = position;
             if (parent != null) parent.children.Remove(this);
             parent = p;
             if (p != null) p.children.Add(this);
-            if (worldPositionStays) position = world;
         }
 
         public Vector3 lossyScale { get { return parent == null ? localScale : Vector3.Scale(parent.lossyScale, localScale); } }
@@ -137,7 +136,6 @@ namespace UnityEngine
             get { return parent == null ? localRotation : parent.rotation * localRotation; }
             set { localRotation = parent == null ? value : Quaternion.Inverse(parent.rotation) * value; }
         }
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } }
         public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
         public Vector3 TransformDirection(Vector3 v) { return rotation * v; }
     }
