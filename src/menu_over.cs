@@ -85,8 +85,11 @@ public class menu_over : MonoBehaviour
 					{
 						gameObject = GetNearestTaggedObject("Menu", ray);
 					}
-					// If the touch's x is 0, or no visible Menu object exists, gameObject is null
-					// and reading its name here throws.
+					// If the touch's x is 0, or no visible Menu object exists, the touch presses nothing.
+					if (!(bool)gameObject)
+					{
+						continue;
+					}
 					if (gameObject.name == "button_up")
 					{
 						gameObject.transform.localScale = new Vector3(14f, gameObject.transform.localScale.y, gameObject.transform.localScale.z);

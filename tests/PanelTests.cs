@@ -137,6 +137,22 @@ public class PanelTests
     }
 
     [Fact]
+    public void TouchAtWorldXZeroPressesNothingAndTheFrameGoesOn()
+    {
+        World.Boot();
+        World.Run("frames 2");
+        var store = World.Store;
+        store.control_type = "keys";
+        store.current_level = 1;
+        Application.LoadLevel("Game");
+        World.Run("frames 5", "key Escape", "frames 40", "tap corner", "frames 40");
+        Assert.Equal(0, Camera.main.ScreenToWorldPoint(new Vector3(640, 300, 0)).x);
+        Assert.DoesNotContain("Exception", World.Run("tap 640 300", "frames 70"));
+        Assert.Equal(0, store.state);
+        Assert.False(World.Shown("exitpromt"));
+    }
+
+    [Fact]
     public void TapOnTheLeftHalfOfThePromptQuits()
     {
         string printed = World.Process(System.IO.Path.GetTempFileName(),
