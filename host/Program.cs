@@ -70,13 +70,14 @@ public static class Host
         }
     }
 
-    // Puts the pointer down at a screen point, or at the screen position of a named object.
+    // Puts the pointer down at a screen point, or at the screen position of a named object on screen.
     static bool Point(string[] w, bool down)
     {
         if (w.Length == 3 && float.TryParse(w[1], NumberStyles.Float, Inv, out _)) { Input.SetPointer(down, float.Parse(w[1], Inv), float.Parse(w[2], Inv)); return true; }
         var o = GameObject.Find(string.Join(" ", w.Skip(1)));
         if (o == null) { Console.WriteLine("No object named " + string.Join(" ", w.Skip(1))); return false; }
         Vector3 v = Camera.main.WorldToViewportPoint(o.transform.position);
+        if (v.x < 0 || v.x > 1 || v.y < 0 || v.y > 1) { Console.WriteLine(o.name + " is off screen"); return false; }
         Input.SetPointer(down, v.x * Screen.width, v.y * Screen.height);
         return true;
     }
