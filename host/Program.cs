@@ -44,11 +44,11 @@ public static class Host
             switch (w[0])
             {
                 case "frames": Frames(int.Parse(w[1])); break;
-                case "press": Point(w, true); break;
+                case "press": Point(w); break;
                 case "move": Input.SetPointer(true, float.Parse(w[1], Inv), float.Parse(w[2], Inv)); break;
                 case "release": Input.SetPointer(false, Input.mousePosition.x, Input.mousePosition.y); break;
                 case "tap":
-                    if (!Point(w, true)) break;
+                    if (!Point(w)) break;
                     Frames(1);
                     Run("release");
                     Frames(1);
@@ -71,14 +71,15 @@ public static class Host
     }
 
     // Puts the pointer down at a screen point, or at the screen position of a named object on screen.
-    static bool Point(string[] w, bool down)
+    static bool Point(string[] w)
     {
-        if (w.Length == 3 && float.TryParse(w[1], NumberStyles.Float, Inv, out _)) { Input.SetPointer(down, float.Parse(w[1], Inv), float.Parse(w[2], Inv)); return true; }
-        var o = GameObject.Find(string.Join(" ", w.Skip(1)));
-        if (o == null) { Console.WriteLine("No object named " + string.Join(" ", w.Skip(1))); return false; }
+        if (w.Length == 3 && float.TryParse(w[1], NumberStyles.Float, Inv, out _)) { Input.SetPointer(true, float.Parse(w[1], Inv), float.Parse(w[2], Inv)); return true; }
+        var name = string.Join(" ", w.Skip(1));
+        var o = GameObject.Find(name);
+        if (o == null) { Console.WriteLine("No object named " + name); return false; }
         Vector3 v = Camera.main.WorldToViewportPoint(o.transform.position);
-        if (v.x < 0 || v.x > 1 || v.y < 0 || v.y > 1) { Console.WriteLine(o.name + " is off screen"); return false; }
-        Input.SetPointer(down, v.x * Screen.width, v.y * Screen.height);
+        if (v.x < 0 || v.x > 1 || v.y < 0 || v.y > 1) { Console.WriteLine(name + " is off screen"); return false; }
+        Input.SetPointer(true, v.x * Screen.width, v.y * Screen.height);
         return true;
     }
 

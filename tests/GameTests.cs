@@ -224,7 +224,7 @@ public class GameTests
     [InlineData(29, 30, false)]
     public void CrashBlowsUpAndOffersSkipOnlyOnTheNextUnplayedLevel(int played, int level, bool skip)
     {
-        var store = World.Level("keys", 0, level, "int played_levels " + played);
+        var store = World.Level("keys", 0, level, 90, "int played_levels " + played);
         Put(Heli, 30, -13.4f);
         World.Run("frames 70");
         Assert.Equal(1000, store.damage);

@@ -139,13 +139,8 @@ public class PanelTests
     [Fact]
     public void TouchAtWorldXZeroPressesNothingAndTheFrameGoesOn()
     {
-        World.Boot();
-        World.Run("frames 2");
-        var store = World.Store;
-        store.control_type = "keys";
-        store.current_level = 1;
-        Application.LoadLevel("Game");
-        World.Run("frames 5", "key Escape", "frames 40", "tap corner", "frames 40");
+        var store = World.Level("keys", 0, 1, 5);
+        World.Run("key Escape", "frames 40", "tap corner", "frames 40");
         Assert.Equal(0, Camera.main.ScreenToWorldPoint(new Vector3(640, 300, 0)).x);
         Assert.DoesNotContain("Exception", World.Run("tap 640 300", "frames 70"));
         Assert.Equal(0, store.state);

@@ -57,7 +57,7 @@ static class World
     }
 
     // Boots, then starts a level as menu.cs does: the choices in GlobalStore, then the Game scene.
-    public static DontDestroy Level(string control = "keys", int heli = 0, int level = 1, params string[] prefs)
+    public static DontDestroy Level(string control = "keys", int heli = 0, int level = 1, int frames = 90, params string[] prefs)
     {
         Boot(prefs);
         Run("frames 2");
@@ -66,7 +66,7 @@ static class World
         store.current_heli = heli;
         store.current_level = level;
         Application.LoadLevel("Game");
-        Run("frames 90");
+        Run("frames " + frames);
         return store;
     }
     public static GameObject Find(string name) { return GameObject.Find(name); }
