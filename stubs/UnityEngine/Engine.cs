@@ -114,6 +114,8 @@ namespace UnityEngine
         public static void Frame(float seconds)
         {
             Time.deltaTime = seconds * Time.timeScale;
+            // Delays count from the frame after the call, so one set in this frame's Update waits.
+            foreach (var c in calls) c.left -= Time.deltaTime;
             foreach (var b in Running()) if (!b.started) { b.started = true; Send(b, "Start"); }
             fixedTime += Time.deltaTime;
             while (fixedTime >= FixedStep)
@@ -125,7 +127,6 @@ namespace UnityEngine
             foreach (var b in Running()) Send(b, "Update");
             foreach (var c in calls.ToList())
             {
-                c.left -= Time.deltaTime;
                 if (c.left > 0) continue;
                 if (c.rate > 0) c.left += c.rate; else calls.Remove(c);
                 if (c.target) Send(c.target, c.method);
