@@ -61,10 +61,10 @@ public class DontDestroy : MonoBehaviour
 //START DISABLE/ENABLE ALL RENDERERS IN CHILDREN
     public virtual void  HideAll( GameObject parent )
 	{
-		// Walks every Transform, the parent included; each one needs a renderer or this throws.
+		// Walks every Transform, the parent included; one without a renderer is skipped.
 		Component[] renderers = parent.GetComponentsInChildren(typeof(Transform));
 		foreach ( Transform r in renderers) {
-		    r.gameObject.renderer.enabled = false;
+		    if (r.gameObject.renderer) r.gameObject.renderer.enabled = false;
 		}
 	}
 	
@@ -72,7 +72,7 @@ public class DontDestroy : MonoBehaviour
 	{
 		Component[] renderers = parent.GetComponentsInChildren(typeof(Transform));
 		foreach ( Transform r in renderers) {
-		    r.gameObject.renderer.enabled = true;
+		    if (r.gameObject.renderer) r.gameObject.renderer.enabled = true;
 		}
 	}
 //END DISABLE/ENABLE ALL RENDERERS IN CHILDREN 

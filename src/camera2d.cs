@@ -25,14 +25,14 @@ public class camera2d : MonoBehaviour
 	}
 	public virtual void  Update()
 	{
-		// left stays 0 until the scene's left marker exists, so a bound at exactly x = 0 keeps
-		// looking it up.
-		if (left == 0 && GameObject.Find("left") != null) {
+		// left and right both stay 0 until the scene's markers exist; a level's two markers
+		// never both sit at x = 0.
+		if (left == 0 && right == 0 && GameObject.Find("left") != null) {
 			left = GameObject.Find("left").transform.position.x;
 			right = GameObject.Find("right").transform.position.x;
 		}
 		
-        if ( target && left != 0 )
+        if ( target && (left != 0 || right != 0) )
         {
             var point = this.camera.WorldToViewportPoint( target.position );
             // Offset from the view centre to the target at the target's depth.

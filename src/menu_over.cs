@@ -118,7 +118,7 @@ public class menu_over : MonoBehaviour
 						// right of the origin gives 13 - (-50 × 0.02) = 14.
 						gameObject.transform.localScale = new Vector3(13f - (joypos.x - Input.GetTouch(i).position.x) * 0.02f, gameObject.transform.localScale.y, gameObject.transform.localScale.z);
 						gameObject.transform.localScale = new Vector3(gameObject.transform.localScale.x, 13f - (joypos.y - Input.GetTouch(i).position.y) * 0.02f, gameObject.transform.localScale.z);
-						// x is clamped to the range 12 to 14, but y only has an upper limit of 14.
+						// x and y are each clamped to the range 12 to 14.
 						if (gameObject.transform.localScale.x > 14)
 						{
 							gameObject.transform.localScale = new Vector3(14f, gameObject.transform.localScale.y, gameObject.transform.localScale.z);
@@ -130,6 +130,10 @@ public class menu_over : MonoBehaviour
 						if (gameObject.transform.localScale.y > 14)
 						{
 							gameObject.transform.localScale = new Vector3(gameObject.transform.localScale.x, 14f, gameObject.transform.localScale.z);
+						}
+						if (gameObject.transform.localScale.y < 12)
+						{
+							gameObject.transform.localScale = new Vector3(gameObject.transform.localScale.x, 12f, gameObject.transform.localScale.z);
 						}
 					}
 				}
@@ -290,7 +294,7 @@ public class menu_over : MonoBehaviour
 				if (nearestTaggedObject.name == "renew_s" && GlobalStore.state == 0)
 				{
 					click_sound.Play();
-					GlobalStore.state = 1;
+					GlobalStore.state = 2;
 					Time.timeScale = 0.001f;
 					overlay.renderer.enabled = true;
 					iTween.FadeTo(overlay, 1f, 0.0005f);
@@ -393,9 +397,9 @@ public class menu_over : MonoBehaviour
 							Invoke("LoadLevel", 0.0006f);
 						}
 					}
-					// Runs after both branches, so any valid "next" tap leaves the overlay in
-					// state 0.
-					GlobalStore.state = 0;
+					// Runs after both branches: back to play (0), or leaving the scene (2) once
+					// the level is finished.
+					GlobalStore.state = heliscript.is_finished ? 2 : 0;
 				}
 			}
 		}

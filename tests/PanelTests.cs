@@ -168,7 +168,7 @@ public class PanelTests
         Assert.Equal(Camera.main.ScreenToWorldPoint(new Vector3(200, 150, 0)).x, joy.position.x, 3);
         Assert.Equal(0.5f, joy.GetComponent<Renderer>().material.color.a);
         World.Run("move 300 50", "frames 1");
-        Assert.Equal(new Vector3(14, 11, 1), joy.localScale);
+        Assert.Equal(new Vector3(14, 12, 1), joy.localScale);
         World.Run("move 100 350", "frames 1");
         Assert.Equal(new Vector3(12, 14, 1), joy.localScale);
         World.Run("release", "frames 70");
