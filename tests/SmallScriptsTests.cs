@@ -47,10 +47,10 @@ public class SmallScriptsTests
         back.renderer.enabled = true;
         box.transform.position = new Vector3(0, 0, 0);
         Host.Frames(3);
-        Assert.True(arrow.animation.IsPlaying("arrow_fade"));
+        Assert.True(arrow.animation.isPlaying && arrow.animation.clip == "arrow_fade");
         hook.transform.position = new Vector3(10, 0, 0);
         Host.Frames(3);
-        Assert.True(back.animation.IsPlaying("arrow_fade"));
+        Assert.True(back.animation.isPlaying && back.animation.clip == "arrow_fade");
     }
 
     [Fact]

@@ -56,7 +56,6 @@ namespace UnityEngine
         internal float left;
         public string clip = "";
         public bool isPlaying { get { return left > 0; } }
-        public bool IsPlaying(string name) { return isPlaying && clip == name; }
         public void Play() { Play("default"); }
         public void Play(string name) { clip = name; left = 1; }
         public void Stop() { left = 0; }
