@@ -1,5 +1,5 @@
-// Stand-in for the Boo language runtime and UnityScript's library (not served by any registry): the
-// two runtime services that src/ calls.
+// Stand-in for the Boo language runtime (not served by any registry): the two runtime services
+// that src/ calls.
 using System;
 
 namespace Boo.Lang.Runtime
@@ -9,8 +9,4 @@ namespace Boo.Lang.Runtime
         public static string op_Addition(string left, object right) { return left + Convert.ToString(right); }
         public static object Coerce(object value, Type toType) { return Convert.ChangeType(value, toType); }
     }
-}
-
-namespace UnityScript.Lang
-{
 }
