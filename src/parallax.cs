@@ -20,7 +20,7 @@ public class parallax : MonoBehaviour {
 			// to last frame's x. A factor of 0.5 moves the layer half as far as the target.
 			this.transform.position = this.initial_pos;
 			var pos = this.transform.position;
-			pos.x = (Single) (this.transform.position.x + (this.target.position.x * this.ParalaxFactor));
+			pos.x = this.transform.position.x + (this.target.position.x * this.ParalaxFactor);
 			this.transform.position = pos;
 		}
 	}

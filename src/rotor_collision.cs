@@ -8,9 +8,6 @@ public class rotor_collision : MonoBehaviour {
 
 	private GameObject col;
 
-	public rotor_collision() {
-	}
-
 	public virtual void Start() {
 		this.col = GameObject.Find("iskry");
 		this.GlobalStore = (DontDestroy) GameObject.Find("GlobalStore").GetComponent(typeof(DontDestroy));
@@ -38,10 +35,9 @@ public class rotor_collision : MonoBehaviour {
 			{
 				this.col.transform.position = collision.ClosestPointOnBounds(this.transform.position);
 
-				var num = -7;
 				var pos = this.col.transform.position;
 				// Puts the sparks at z -7 so they draw in front of the level.
-				pos.z = (Single) num;
+				pos.z = -7;
 				this.col.transform.position = pos;
 
 				this.col.renderer.enabled = true;

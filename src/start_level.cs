@@ -11,9 +11,6 @@ public class start_level : MonoBehaviour {
 
 	private DontDestroy GlobalStore;
 
-	public start_level() {
-	}
-
 	public virtual void Start() {
 		this.GlobalStore = (DontDestroy) GameObject.Find("GlobalStore").GetComponent(typeof(DontDestroy));
 
@@ -23,46 +20,39 @@ public class start_level : MonoBehaviour {
 
 		// The world x of the right screen edge. Negating it gives the left edge, which only holds
 		// while the camera is centred on x 0.
-		var num = -Camera.main.ScreenToWorldPoint(new Vector3((Single) Screen.width, (Single) 0, (Single) 0)).x;
-		var pos = GameObject.Find("menu_s").transform.position;
-		pos.x = (Single) num;
-		GameObject.Find("menu_s").transform.position = pos;
+		var menuPos = GameObject.Find("menu_s").transform.position;
+		menuPos.x = -Camera.main.ScreenToWorldPoint(new Vector3(Screen.width, 0, 0)).x;
+		GameObject.Find("menu_s").transform.position = menuPos;
 
-		var num2 = Camera.main.ScreenToWorldPoint(new Vector3((Single) Screen.width, (Single) 0, (Single) 0)).x;
-		var pos2 = GameObject.Find("renew_s").transform.position;
-		pos2.x = (Single) num2;
-		GameObject.Find("renew_s").transform.position = pos2;
+		var renewPos = GameObject.Find("renew_s").transform.position;
+		renewPos.x = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width, 0, 0)).x;
+		GameObject.Find("renew_s").transform.position = renewPos;
 
 		// Offsets such as 39.5 and 36 are world units measured in from the right edge, so on a
 		// screen whose right edge is at x 50 the skip button sits at x 10.5.
-		var num3 = Camera.main.ScreenToWorldPoint(new Vector3((Single) Screen.width, (Single) 0, (Single) 0)).x - 39.5f;
-		var pos3 = GameObject.Find("skip").transform.position;
-		pos3.x = (Single) num3;
-		GameObject.Find("skip").transform.position = pos3;
+		var skipPos = GameObject.Find("skip").transform.position;
+		skipPos.x = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width, 0, 0)).x - 39.5f;
+		GameObject.Find("skip").transform.position = skipPos;
 
-		var num4 = Camera.main.ScreenToWorldPoint(new Vector3((Single) Screen.width, (Single) 0, (Single) 0)).x - 36;
-		var pos4 = GameObject.Find("corner").transform.position;
-		pos4.x = (Single) num4;
-		GameObject.Find("corner").transform.position = pos4;
+		var cornerPos = GameObject.Find("corner").transform.position;
+		cornerPos.x = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width, 0, 0)).x - 36;
+		GameObject.Find("corner").transform.position = cornerPos;
 
 		// Only the controls for the chosen type are placed and shown. For any other value of
 		// control_type none of them appear.
 		if (this.GlobalStore.control_type == "keys")
 		{
-			var num5 = -Camera.main.ScreenToWorldPoint(new Vector3((Single) Screen.width, (Single) 0, (Single) 0)).x + 2.2f;
-			var pos5 = GameObject.Find("button_up").transform.position;
-			pos5.x = (Single) num5;
-			GameObject.Find("button_up").transform.position = pos5;
+			var upPos = GameObject.Find("button_up").transform.position;
+			upPos.x = -Camera.main.ScreenToWorldPoint(new Vector3(Screen.width, 0, 0)).x + 2.2f;
+			GameObject.Find("button_up").transform.position = upPos;
 
-			var num6 = Camera.main.ScreenToWorldPoint(new Vector3((Single) Screen.width, (Single) 0, (Single) 0)).x - 2.2f;
-			var pos6 = GameObject.Find("button_right").transform.position;
-			pos6.x = (Single) num6;
-			GameObject.Find("button_right").transform.position = pos6;
+			var rightPos = GameObject.Find("button_right").transform.position;
+			rightPos.x = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width, 0, 0)).x - 2.2f;
+			GameObject.Find("button_right").transform.position = rightPos;
 
-			var num7 = Camera.main.ScreenToWorldPoint(new Vector3((Single) Screen.width, (Single) 0, (Single) 0)).x - 6.5f;
-			var pos7 = GameObject.Find("button_left").transform.position;
-			pos7.x = (Single) num7;
-			GameObject.Find("button_left").transform.position = pos7;
+			var leftPos = GameObject.Find("button_left").transform.position;
+			leftPos.x = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width, 0, 0)).x - 6.5f;
+			GameObject.Find("button_left").transform.position = leftPos;
 
 			GameObject.Find("button_up").renderer.enabled = true;
 			GameObject.Find("button_right").renderer.enabled = true;
@@ -70,27 +60,25 @@ public class start_level : MonoBehaviour {
 
 			// The buttons stay fully visible for 3 seconds and then fade over 1 second to alpha
 			// 0.1.
-			iTween.FadeTo(GameObject.Find("button_up"), iTween.Hash(new object[] { "alpha", (Single) 0.1, "time", 1, "delay", 3 }));
-			iTween.FadeTo(GameObject.Find("button_right"), iTween.Hash(new object[] { "alpha", (Single) 0.1, "time", 1, "delay", 3 }));
-			iTween.FadeTo(GameObject.Find("button_left"), iTween.Hash(new object[] { "alpha", (Single) 0.1, "time", 1, "delay", 3 }));
+			iTween.FadeTo(GameObject.Find("button_up"), iTween.Hash(new object[] { "alpha", 0.1f, "time", 1, "delay", 3 }));
+			iTween.FadeTo(GameObject.Find("button_right"), iTween.Hash(new object[] { "alpha", 0.1f, "time", 1, "delay", 3 }));
+			iTween.FadeTo(GameObject.Find("button_left"), iTween.Hash(new object[] { "alpha", 0.1f, "time", 1, "delay", 3 }));
 		}
 
 		if (this.GlobalStore.control_type == "joy")
 		{
-			var num8 = -Camera.main.ScreenToWorldPoint(new Vector3((Single) Screen.width, (Single) 0, (Single) 0)).x + 2.2f;
-			var pos8 = GameObject.Find("joy_left").transform.position;
-			pos8.x = (Single) num8;
-			GameObject.Find("joy_left").transform.position = pos8;
+			var joyLeftPos = GameObject.Find("joy_left").transform.position;
+			joyLeftPos.x = -Camera.main.ScreenToWorldPoint(new Vector3(Screen.width, 0, 0)).x + 2.2f;
+			GameObject.Find("joy_left").transform.position = joyLeftPos;
 
-			var num9 = Camera.main.ScreenToWorldPoint(new Vector3((Single) Screen.width, (Single) 0, (Single) 0)).x - 2.2f;
-			var pos9 = GameObject.Find("joy_right").transform.position;
-			pos9.x = (Single) num9;
-			GameObject.Find("joy_right").transform.position = pos9;
+			var joyRightPos = GameObject.Find("joy_right").transform.position;
+			joyRightPos.x = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width, 0, 0)).x - 2.2f;
+			GameObject.Find("joy_right").transform.position = joyRightPos;
 
 			// Only joy_left is made visible here. joy_right is moved but its renderer is left as
 			// it is.
 			GameObject.Find("joy_left").renderer.enabled = true;
-			iTween.FadeTo(GameObject.Find("joy_left"), iTween.Hash(new object[] { "alpha", (Single) 0.1, "time", 1, "delay", 3 }));
+			iTween.FadeTo(GameObject.Find("joy_left"), iTween.Hash(new object[] { "alpha", 0.1f, "time", 1, "delay", 3 }));
 		}
 
 		// Runs after a delay so that objects from the additively loaded level, such as "finish",
@@ -107,14 +95,12 @@ public class start_level : MonoBehaviour {
 
 		// The start point is the finish object's position offset by physic_koef, for example 0.5
 		// and 4.5 times it to the left and above.
-		var num = this.finish.transform.position.x - 0.5f * this.GlobalStore.physic_koef;
 		var pos = this.heli.transform.position;
-		pos.x = (Single) num;
+		pos.x = this.finish.transform.position.x - 0.5f * this.GlobalStore.physic_koef;
 		this.heli.transform.position = pos;
 
-		var num2 = this.finish.transform.position.y + 4.5f * this.GlobalStore.physic_koef;
 		var pos2 = this.heli.transform.position;
-		pos2.y = (Single) num2;
+		pos2.y = this.finish.transform.position.y + 4.5f * this.GlobalStore.physic_koef;
 		this.heli.transform.position = pos2;
 
 		// Physics is switched on only after the helicopter has been moved, so it does not fall or
