@@ -28,32 +28,32 @@ public class menu: MonoBehaviour {
 		// This is the world x of the screen's right edge. The buttons below are pinned relative to
 		// it so the layout follows the device aspect ratio.
 		float delta = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width,0,0)).x;
-		var pos = GameObject.Find("corner").transform.position;
-		pos.x =  delta;
-		GameObject.Find("corner").transform.position = pos;
+		var cornerPos = GameObject.Find("corner").transform.position;
+		cornerPos.x =  delta;
+		GameObject.Find("corner").transform.position = cornerPos;
 		// Mirrors the right-edge x to the left edge, then insets it by 5.5 units scaled by
 		// physic_koef.
 		delta = -Camera.main.ScreenToWorldPoint(new Vector3(Screen.width,0,0)).x+5.5f*GlobalStore.physic_koef;
-		var pos2 = GameObject.Find("rate_app").transform.position;
-		pos2.x =  delta;
-		GameObject.Find("rate_app").transform.position = pos2;
+		var ratePos = GameObject.Find("rate_app").transform.position;
+		ratePos.x =  delta;
+		GameObject.Find("rate_app").transform.position = ratePos;
 		delta = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width,0,0)).x-5.5f*GlobalStore.physic_koef;
-		var pos3 = GameObject.Find("props_s").transform.position;
-		pos3.x =  delta;
-		GameObject.Find("props_s").transform.position = pos3;
+		var propsPos = GameObject.Find("props_s").transform.position;
+		propsPos.x =  delta;
+		GameObject.Find("props_s").transform.position = propsPos;
 		// The background's x scale follows the half-width of the view. For example, a half-width
 		// of 25 with physic_koef 1 gives a scale of 10.
 		delta = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width,0,0)).x/(2.5f*GlobalStore.physic_koef);
-		var pos4 = GameObject.Find("back1").transform.localScale;
-		pos4.x =  delta;
-		GameObject.Find("back1").transform.localScale = pos4;
+		var backScale = GameObject.Find("back1").transform.localScale;
+		backScale.x =  delta;
+		GameObject.Find("back1").transform.localScale = backScale;
 		delta = Camera.main.transform.position.x;
-		var pos5 = GameObject.Find("exitpromt").transform.position;
-		pos5.x =  delta;
-		GameObject.Find("exitpromt").transform.position = pos5;
-		var pos6 = GameObject.Find("SelectHelicopter").transform.position;
-		pos6.x =  132f+(55-55)*GlobalStore.physic_koef;
-		GameObject.Find("SelectHelicopter").transform.position = pos6;
+		var promptPos = GameObject.Find("exitpromt").transform.position;
+		promptPos.x =  delta;
+		GameObject.Find("exitpromt").transform.position = promptPos;
+		var selectPos = GameObject.Find("SelectHelicopter").transform.position;
+		selectPos.x =  132f;
+		GameObject.Find("SelectHelicopter").transform.position = selectPos;
 	
 // Keeps played_levels at most max_levels - 1 so that "but_lev_"+(played_levels+1) below always
 // names an existing button. For example, with max_levels 20 a stored 25 becomes 19, and button 20
@@ -142,21 +142,18 @@ for (i = 1; i <=  GlobalStore.max_levels; i++) {
 			// The slider moves only while the exit prompt is closed, and only when the press lands
 			// within 5.5 units of the slider point.
 			if (security != 2 && Vector3.Distance(ray, linepoint.transform.position) < 5.5f) {
-				var xnew = ray.x;
 				var l = linepoint.transform.position;
-				l.x = xnew;
+				l.x = ray.x;
 				linepoint.transform.position = l;
 				// Clamping local x to [-0.15, 0.15] limits sensitivity to the range 0.25 to 1.75.
 				if (linepoint.transform.localPosition.x<-0.15f) {
-					var xnew1 = -0.15f;
 					var l1 = linepoint.transform.localPosition;
-					l1.x = xnew1;
+					l1.x = -0.15f;
 					linepoint.transform.localPosition = l1;
 				}
 				if (linepoint.transform.localPosition.x>0.15f) {
-					var xnew0 = 0.15f;
 					var l0 = linepoint.transform.localPosition;
-					l0.x = xnew0;
+					l0.x = 0.15f;
 					linepoint.transform.localPosition = l0;
 				}
 				GlobalStore.control_sensitivity = 1+linepoint.transform.localPosition.x*5;
@@ -170,7 +167,7 @@ for (i = 1; i <=  GlobalStore.max_levels; i++) {
 		
 		// Read again every frame so that an unlock bought from the store takes effect without
 		// reloading the menu.
-		GlobalStore.levelsunlocked = PlayerPrefs.GetInt("levels") != 1 ? false : true;
+		GlobalStore.levelsunlocked = PlayerPrefs.GetInt("levels") == 1;
 		
 		// Ownership flags are polled only while the matching page of helicopters is visible. They
 		// swap the red lock glow for the normal glow once purchased.
@@ -214,9 +211,8 @@ for (i = 1; i <=  GlobalStore.max_levels; i++) {
 				click_sound.Play();
 				GameObject.Find("exitpromt").renderer.enabled = true;
 				// The prompt drops in from y 15 to 0 while the overlay darkens to 0.7 alpha.
-				var a_new1 = 15+(55-55)*GlobalStore.physic_koef;
 				var a_pos1 = GameObject.Find("exitpromt").transform.position;
-				a_pos1.y = a_new1;
+				a_pos1.y = 15;
 				GameObject.Find("exitpromt").transform.position = a_pos1;
 				
 				iTween.MoveTo (GameObject.Find("exitpromt"), iTween.Hash ("y", 0 , "time", 0.5f ,"easetype", "easeInOutQuad"));
@@ -227,7 +223,7 @@ for (i = 1; i <=  GlobalStore.max_levels; i++) {
 				// Hiding is delayed 1 s so the 0.5 s slide-out finishes first. ExitPromtHide then
 				// checks that the prompt was not reopened in between.
 				Invoke("ExitPromtHide",1);
-				iTween.MoveTo (GameObject.Find("exitpromt"), iTween.Hash ("y", -15+(55-55) , "time", 0.5f ,"easetype", "easeInOutQuad"));
+				iTween.MoveTo (GameObject.Find("exitpromt"), iTween.Hash ("y", -15 , "time", 0.5f ,"easetype", "easeInOutQuad"));
 				iTween.FadeTo(overlay,0,0.5f);
 				security = 3;
 			}
@@ -259,7 +255,7 @@ for (i = 1; i <=  GlobalStore.max_levels; i++) {
 				}
 				else {
 					Invoke("ExitPromtHide",1);
-					iTween.MoveTo (GameObject.Find("exitpromt"), iTween.Hash ("y", -15+(55-55) , "time", 0.5f ,"easetype", "easeInOutQuad"));
+					iTween.MoveTo (GameObject.Find("exitpromt"), iTween.Hash ("y", -15 , "time", 0.5f ,"easetype", "easeInOutQuad"));
 					iTween.FadeTo(overlay,0,0.5f);
 					security = 3;		
 				}
@@ -278,21 +274,19 @@ for (i = 1; i <=  GlobalStore.max_levels; i++) {
 						if (GameObject.Find("Properties").transform.position.x != 0) {
 							// Page positions are multiples of 132 local units. 0 is the first
 							// page, -132 the second, and -264 the third.
-							if (gameObject.transform.localPosition.x == -132+(55-55)) {
-								var new_a_3 = -132+(55-55)*GlobalStore.physic_koef;
+							if (gameObject.transform.localPosition.x == -132) {
 								var a_pos_2 = GameObject.Find("SelectHelicopter").transform.localPosition;
-								a_pos_2.x = new_a_3;
+								a_pos_2.x = -132;
 								GameObject.Find("SelectHelicopter").transform.localPosition = a_pos_2;
-								var new_a_3b = 0*GlobalStore.physic_koef;
 								var a_pos_2b = GameObject.Find("selheli").transform.localPosition;
-								a_pos_2b.x = new_a_3b;
+								a_pos_2b.x = 0;
 								GameObject.Find("selheli").transform.localPosition = a_pos_2b;
 								
 								HeliPage2Hide();
 								iTween.MoveTo(gameObject, iTween.Hash("x", 0 , "time", 1 ,"easetype", "easeInOutQuad"));
 								iTween.MoveTo (GameObject.Find("SelectHelicopter"), iTween.Hash ("x", 0, "time", 1 ,"easetype", "easeInOutQuad", "islocal", true));
 									Invoke("HeliPage2Show", 1);
-									iTween.MoveTo (GameObject.Find("pages"), iTween.Hash ("y", 5+(55-55), "time", 1 ,"easetype", "easeInOutQuad", "islocal", true));
+									iTween.MoveTo (GameObject.Find("pages"), iTween.Hash ("y", 5, "time", 1 ,"easetype", "easeInOutQuad", "islocal", true));
 							}
 							if (GameObject.Find("SelectHelicopter").transform.localPosition.x == 0) {
 								if (gameObject.transform.localPosition.x == 0) {
@@ -301,20 +295,20 @@ for (i = 1; i <=  GlobalStore.max_levels; i++) {
 									iTween.MoveTo (GameObject.Find("logo"), iTween.Hash ("y", 8.983036f , "time", 1 ,"easetype", "easeInOutQuad", "islocal", true));
 									iTween.MoveTo (GameObject.Find("touch"), iTween.Hash ("y", -6.454659f , "time", 1,"delay",0.5f ,"easetype", "easeInOutQuad", "islocal", true));
 									iTween.MoveTo (GameObject.Find("copyright"), iTween.Hash ("y", -27.90076f , "time", 1,"delay",0.5f ,"easetype", "easeInOutQuad" , "islocal", true));
-									iTween.MoveTo (GameObject.Find("pages"), iTween.Hash ("y", -8+(55-55), "time", 1 ,"easetype", "easeInOutQuad", "islocal", true));
-									if (!(GameObject.Find("SelectHelicopter").transform.position.x>0)) iTween.MoveTo (GameObject.Find("SelectHelicopter"), iTween.Hash ("x", 132+(55-55) , "time", 1 ,"easetype", "easeInOutQuad", "islocal", true));
+									iTween.MoveTo (GameObject.Find("pages"), iTween.Hash ("y", -8, "time", 1 ,"easetype", "easeInOutQuad", "islocal", true));
+									if (!(GameObject.Find("SelectHelicopter").transform.position.x>0)) iTween.MoveTo (GameObject.Find("SelectHelicopter"), iTween.Hash ("x", 132 , "time", 1 ,"easetype", "easeInOutQuad", "islocal", true));
 									
 									}
 								}
-							if (GameObject.Find("SelectHelicopter").transform.localPosition.x == -132+(55-55)) {
+							if (GameObject.Find("SelectHelicopter").transform.localPosition.x == -132) {
 								if (gameObject.transform.localPosition.x == 0) {
 									iTween.MoveTo (GameObject.Find("SelectHelicopter"), iTween.Hash ("x", 0, "time", 1 ,"easetype", "easeInOutQuad", "islocal", true));
 									iTween.MoveTo (GameObject.Find("selheli"), iTween.Hash ("x", 0, "time", 1 ,"easetype", "easeInOutQuad", "islocal", true));
 									Invoke("PageFlip1",0.5f);
 								}
 							}
-							if (gameObject.transform.localPosition.x == -264+(55-55)) {
-								iTween.MoveTo (gameObject, iTween.Hash ("x", -132+(55-55), "time", 1 ,"easetype", "easeInOutQuad", "islocal", true));
+							if (gameObject.transform.localPosition.x == -264) {
+								iTween.MoveTo (gameObject, iTween.Hash ("x", -132, "time", 1 ,"easetype", "easeInOutQuad", "islocal", true));
 								Invoke("PageFlip1",0.5f);
 							}
 						}
@@ -329,12 +323,12 @@ for (i = 1; i <=  GlobalStore.max_levels; i++) {
 						if (GameObject.Find("Properties").transform.position.x != 0 ) {
 							if (GameObject.Find("SelectHelicopter").transform.localPosition.x == 0) {
 								
-									iTween.MoveTo (GameObject.Find("SelectHelicopter"), iTween.Hash ("x", -132+(55-55), "time", 1 ,"easetype", "easeInOutQuad", "islocal", true));
-									iTween.MoveTo (GameObject.Find("selheli"), iTween.Hash ("x", 132+(55-55), "time", 1 ,"easetype", "easeInOutQuad", "islocal", true));
+									iTween.MoveTo (GameObject.Find("SelectHelicopter"), iTween.Hash ("x", -132, "time", 1 ,"easetype", "easeInOutQuad", "islocal", true));
+									iTween.MoveTo (GameObject.Find("selheli"), iTween.Hash ("x", 132, "time", 1 ,"easetype", "easeInOutQuad", "islocal", true));
 									Invoke("PageFlip2",0.5f);
 							}
-							if (gameObject.transform.localPosition.x == -132+(55-55)) {
-								iTween.MoveTo (gameObject, iTween.Hash ("x", -264+(55-55), "time", 1 ,"easetype", "easeInOutQuad", "islocal", true));
+							if (gameObject.transform.localPosition.x == -132) {
+								iTween.MoveTo (gameObject, iTween.Hash ("x", -264, "time", 1 ,"easetype", "easeInOutQuad", "islocal", true));
 								Invoke("PageFlip2",0.5f);
 							}
 							
@@ -361,9 +355,8 @@ for (i = 1; i <=  GlobalStore.max_levels; i++) {
 							else if (a.name == "corner") {
 								click_sound.Play();
 								GameObject.Find("exitpromt").renderer.enabled = true;
-								var a_new = 15+(55-55)*GlobalStore.physic_koef;
 								var a_pos = GameObject.Find("exitpromt").transform.position;
-								a_pos.y = a_new;
+								a_pos.y = 15;
 								GameObject.Find("exitpromt").transform.position = a_pos;
 								
 								iTween.MoveTo (GameObject.Find("exitpromt"), iTween.Hash ("y", 0 , "time", 0.5f ,"easetype", "easeInOutQuad"));
@@ -376,10 +369,10 @@ for (i = 1; i <=  GlobalStore.max_levels; i++) {
 								iTween.MoveTo (GameObject.Find("logo"), iTween.Hash ("y", 36 , "time", 1 ,"easetype", "easeInOutQuad", "islocal", true));
 								iTween.MoveTo (GameObject.Find("touch"), iTween.Hash ("y", -34.40955f , "time", 1,"easetype", "easeInOutQuad", "islocal", true));
 								iTween.MoveTo (GameObject.Find("copyright"), iTween.Hash ("y", -39.59958f , "time", 1,"easetype", "easeInOutQuad" , "islocal", true));
-								if (GameObject.Find("SelectHelicopter").transform.localPosition.x == 0) iTween.MoveTo (GameObject.Find("SelectHelicopter"), iTween.Hash ("x",-132+(55-55) , "time", 1 ,"easetype", "easeInOutQuad", "islocal", true));
-								if (GameObject.Find("SelectHelicopter").transform.localPosition.x == -132+(55-55)) iTween.MoveTo (GameObject.Find("SelectHelicopter"), iTween.Hash ("x",-264+(55-55) , "time", 1 ,"easetype", "easeInOutQuad", "islocal", true));
+								if (GameObject.Find("SelectHelicopter").transform.localPosition.x == 0) iTween.MoveTo (GameObject.Find("SelectHelicopter"), iTween.Hash ("x",-132 , "time", 1 ,"easetype", "easeInOutQuad", "islocal", true));
+								if (GameObject.Find("SelectHelicopter").transform.localPosition.x == -132) iTween.MoveTo (GameObject.Find("SelectHelicopter"), iTween.Hash ("x",-264 , "time", 1 ,"easetype", "easeInOutQuad", "islocal", true));
 								if (GameObject.Find("SelectHelicopter").transform.localPosition.x == 0) HeliPage2Hide();
-								iTween.MoveTo (GameObject.Find("pages"), iTween.Hash ("y", -8+(55-55), "time", 1 ,"easetype", "easeInOutQuad", "islocal", true));
+								iTween.MoveTo (GameObject.Find("pages"), iTween.Hash ("y", -8, "time", 1 ,"easetype", "easeInOutQuad", "islocal", true));
 								iTween.MoveTo (GameObject.Find("Properties"), iTween.Hash ("x", 0, "time", 1 ,"easetype", "easeInOutQuad", "islocal", true));
 								
 							}
@@ -392,14 +385,12 @@ for (i = 1; i <=  GlobalStore.max_levels; i++) {
 								iTween.MoveTo (GameObject.Find("touch"), iTween.Hash ("y", -6.454659f , "time", 1,"easetype", "easeInOutQuad", "islocal", true));
 								iTween.MoveTo (GameObject.Find("copyright"), iTween.Hash ("y", -27.90076f , "time", 1,"easetype", "easeInOutQuad" , "islocal", true));
 								
-									var new_a_4 = 132+(55-55)*GlobalStore.physic_koef;
 									var a_pos = GameObject.Find("SelectHelicopter").transform.localPosition;
-									a_pos.x = new_a_4;
+									a_pos.x = 132;
 									GameObject.Find("SelectHelicopter").transform.localPosition = a_pos;
 								
-									var new_a_5 = 1*0+(55-55);
 									var a_pos1 = GameObject.Find("selheli").transform.localPosition;
-									a_pos1.x = new_a_5;
+									a_pos1.x = 0;
 									GameObject.Find("selheli").transform.localPosition = a_pos1;
 									
 									GameObject.Find("glow_accel").renderer.enabled = true;
@@ -409,7 +400,7 @@ for (i = 1; i <=  GlobalStore.max_levels; i++) {
 									GameObject.Find("control_keys").renderer.material.color = Color.black;
 									GameObject.Find("control_joystik").renderer.material.color = Color.black;							
 								
-								iTween.MoveTo (GameObject.Find("Properties"), iTween.Hash ("x", 100+(55-55), "time", 1 ,"easetype", "easeInOutQuad", "islocal", true));
+								iTween.MoveTo (GameObject.Find("Properties"), iTween.Hash ("x", 100, "time", 1 ,"easetype", "easeInOutQuad", "islocal", true));
 								
 								PlayerPrefs.SetString("control_type","accel");
 								PlayerPrefs.Save();
@@ -423,14 +414,12 @@ for (i = 1; i <=  GlobalStore.max_levels; i++) {
 								iTween.MoveTo (GameObject.Find("touch"), iTween.Hash ("y", -6.454659f , "time", 1,"easetype", "easeInOutQuad", "islocal", true));
 								iTween.MoveTo (GameObject.Find("copyright"), iTween.Hash ("y", -27.90076f , "time", 1,"easetype", "easeInOutQuad" , "islocal", true));
 								
-									var new_a_4b = 132+(55-55)*GlobalStore.physic_koef;
 									var a_posb = GameObject.Find("SelectHelicopter").transform.localPosition;
-									a_posb.x = new_a_4b;
+									a_posb.x = 132;
 									GameObject.Find("SelectHelicopter").transform.localPosition = a_posb;
 								
-									var new_a_5b = 1*0+(55-55);
 									var a_posb1 = GameObject.Find("selheli").transform.localPosition;
-									a_posb1.x = new_a_5b;
+									a_posb1.x = 0;
 									GameObject.Find("selheli").transform.localPosition = a_posb1;
 									
 									GameObject.Find("glow_accel").renderer.enabled = false;
@@ -440,7 +429,7 @@ for (i = 1; i <=  GlobalStore.max_levels; i++) {
 									GameObject.Find("control_keys").renderer.material.color = Color.white;
 									GameObject.Find("control_joystik").renderer.material.color = Color.black;	
 								
-								iTween.MoveTo (GameObject.Find("Properties"), iTween.Hash ("x", 100+(55-55), "time", 1 ,"easetype", "easeInOutQuad", "islocal", true));
+								iTween.MoveTo (GameObject.Find("Properties"), iTween.Hash ("x", 100, "time", 1 ,"easetype", "easeInOutQuad", "islocal", true));
 								
 								PlayerPrefs.SetString("control_type","keys");
 								PlayerPrefs.Save();
@@ -454,14 +443,12 @@ for (i = 1; i <=  GlobalStore.max_levels; i++) {
 								iTween.MoveTo (GameObject.Find("touch"), iTween.Hash ("y", -6.454659f , "time", 1,"easetype", "easeInOutQuad", "islocal", true));
 								iTween.MoveTo (GameObject.Find("copyright"), iTween.Hash ("y", -27.90076f , "time", 1,"easetype", "easeInOutQuad" , "islocal", true));
 								
-									var new_a_4c = 132+(55-55)*GlobalStore.physic_koef;
 									var a_posc = GameObject.Find("SelectHelicopter").transform.localPosition;
-									a_posc.x = new_a_4c;
+									a_posc.x = 132;
 									GameObject.Find("SelectHelicopter").transform.localPosition = a_posc;
 								
-									var new_a_5c = 1*0+(55-55);
 									var a_posc1 = GameObject.Find("selheli").transform.localPosition;
-									a_posc1.x = new_a_5c;
+									a_posc1.x = 0;
 									GameObject.Find("selheli").transform.localPosition = a_posc1;
 									
 									GameObject.Find("glow_accel").renderer.enabled = false;
@@ -471,18 +458,18 @@ for (i = 1; i <=  GlobalStore.max_levels; i++) {
 									GameObject.Find("control_keys").renderer.material.color = Color.black;
 									GameObject.Find("control_joystik").renderer.material.color = Color.white;
 								
-								iTween.MoveTo (GameObject.Find("Properties"), iTween.Hash ("x", 100+(55-55), "time", 1 ,"easetype", "easeInOutQuad", "islocal", true));
+								iTween.MoveTo (GameObject.Find("Properties"), iTween.Hash ("x", 100, "time", 1 ,"easetype", "easeInOutQuad", "islocal", true));
 								
 								PlayerPrefs.SetString("control_type","joy");
 								PlayerPrefs.Save();
 							}
 							else if (a.name == "select_h1" && a.renderer.enabled) {
 								click_sound.Play();
-								iTween.MoveTo(gameObject, iTween.Hash("x", -132+(55-55) , "time", 1 ,"easetype", "easeInOutQuad", "islocal", true));
+								iTween.MoveTo(gameObject, iTween.Hash("x", -132 , "time", 1 ,"easetype", "easeInOutQuad", "islocal", true));
 								
-								iTween.MoveTo (GameObject.Find("SelectHelicopter"), iTween.Hash ("x", -132+(55-55) , "time", 1 ,"easetype", "easeInOutQuad", "islocal", true));
+								iTween.MoveTo (GameObject.Find("SelectHelicopter"), iTween.Hash ("x", -132 , "time", 1 ,"easetype", "easeInOutQuad", "islocal", true));
 								
-								iTween.MoveTo (GameObject.Find("pages"), iTween.Hash ("y", 0+(55-55), "time", 1 ,"easetype", "easeInOutQuad", "islocal", true));
+								iTween.MoveTo (GameObject.Find("pages"), iTween.Hash ("y", 0, "time", 1 ,"easetype", "easeInOutQuad", "islocal", true));
 								if (GameObject.Find("SelectHelicopter").transform.localPosition.x == 0) HeliPage2Hide();
 								GlobalStore.current_heli = 0; 
 								GlobalStore.curhelimaxdamage = 50;
@@ -490,11 +477,11 @@ for (i = 1; i <=  GlobalStore.max_levels; i++) {
 							else if (a.name == "select_h2" && a.renderer.enabled) {
 								if (GlobalStore.helistore_1){
 								click_sound.Play();
-									iTween.MoveTo(gameObject, iTween.Hash("x", -132+(55-55) , "time", 1 ,"easetype", "easeInOutQuad", "islocal", true));
+									iTween.MoveTo(gameObject, iTween.Hash("x", -132 , "time", 1 ,"easetype", "easeInOutQuad", "islocal", true));
 								
-									iTween.MoveTo (GameObject.Find("SelectHelicopter"), iTween.Hash ("x", -132+(55-55) , "time", 1 ,"easetype", "easeInOutQuad", "islocal", true));
+									iTween.MoveTo (GameObject.Find("SelectHelicopter"), iTween.Hash ("x", -132 , "time", 1 ,"easetype", "easeInOutQuad", "islocal", true));
 								
-									iTween.MoveTo (GameObject.Find("pages"), iTween.Hash ("y", 0+(55-55), "time", 1 ,"easetype", "easeInOutQuad", "islocal", true));
+									iTween.MoveTo (GameObject.Find("pages"), iTween.Hash ("y", 0, "time", 1 ,"easetype", "easeInOutQuad", "islocal", true));
 									if (GameObject.Find("SelectHelicopter").transform.localPosition.x == 0) HeliPage2Hide();
 									GlobalStore.current_heli = 1;
 									GlobalStore.curhelimaxdamage = 70;
@@ -507,11 +494,11 @@ for (i = 1; i <=  GlobalStore.max_levels; i++) {
 							else if (a.name == "select_h3" && a.renderer.enabled) {
 								if (GlobalStore.helistore_2){
 								click_sound.Play();
-								iTween.MoveTo(gameObject, iTween.Hash("x", -132+(55-55) , "time", 1 ,"easetype", "easeInOutQuad", "islocal", true));
+								iTween.MoveTo(gameObject, iTween.Hash("x", -132 , "time", 1 ,"easetype", "easeInOutQuad", "islocal", true));
 								
-								iTween.MoveTo (GameObject.Find("SelectHelicopter"), iTween.Hash ("x", -132+(55-55) , "time", 1 ,"easetype", "easeInOutQuad", "islocal", true));
+								iTween.MoveTo (GameObject.Find("SelectHelicopter"), iTween.Hash ("x", -132 , "time", 1 ,"easetype", "easeInOutQuad", "islocal", true));
 								
-								iTween.MoveTo (GameObject.Find("pages"), iTween.Hash ("y", 0+(55-55), "time", 1 ,"easetype", "easeInOutQuad", "islocal", true));
+								iTween.MoveTo (GameObject.Find("pages"), iTween.Hash ("y", 0, "time", 1 ,"easetype", "easeInOutQuad", "islocal", true));
 									if (GameObject.Find("SelectHelicopter").transform.localPosition.x == 0) HeliPage2Hide();
 									GlobalStore.current_heli = 3;
 									GlobalStore.curhelimaxdamage = 90;
@@ -524,11 +511,11 @@ for (i = 1; i <=  GlobalStore.max_levels; i++) {
 							else if (a.name == "select_h4" && a.renderer.enabled) {
 								if (GlobalStore.helistore_3){
 								click_sound.Play();
-								iTween.MoveTo(gameObject, iTween.Hash("x", -132+(55-55) , "time", 1 ,"easetype", "easeInOutQuad", "islocal", true));
+								iTween.MoveTo(gameObject, iTween.Hash("x", -132 , "time", 1 ,"easetype", "easeInOutQuad", "islocal", true));
 								
-								iTween.MoveTo (GameObject.Find("SelectHelicopter"), iTween.Hash ("x", -264+(55-55) , "time", 1 ,"easetype", "easeInOutQuad", "islocal", true));
+								iTween.MoveTo (GameObject.Find("SelectHelicopter"), iTween.Hash ("x", -264 , "time", 1 ,"easetype", "easeInOutQuad", "islocal", true));
 								
-								iTween.MoveTo (GameObject.Find("pages"), iTween.Hash ("y", 0+(55-55), "time", 1 ,"easetype", "easeInOutQuad", "islocal", true));
+								iTween.MoveTo (GameObject.Find("pages"), iTween.Hash ("y", 0, "time", 1 ,"easetype", "easeInOutQuad", "islocal", true));
 								GlobalStore.current_heli = 4; 
 								GlobalStore.curhelimaxdamage = 110;
 							}
@@ -540,11 +527,11 @@ for (i = 1; i <=  GlobalStore.max_levels; i++) {
 							else if (a.name == "select_h5" && a.renderer.enabled) {
 								if (GlobalStore.helistore_4){
 								click_sound.Play();
-								iTween.MoveTo(gameObject, iTween.Hash("x", -132+(55-55) , "time", 1 ,"easetype", "easeInOutQuad", "islocal", true));
+								iTween.MoveTo(gameObject, iTween.Hash("x", -132 , "time", 1 ,"easetype", "easeInOutQuad", "islocal", true));
 								
-								iTween.MoveTo (GameObject.Find("SelectHelicopter"), iTween.Hash ("x", -264+(55-55) , "time", 1 ,"easetype", "easeInOutQuad", "islocal", true));
+								iTween.MoveTo (GameObject.Find("SelectHelicopter"), iTween.Hash ("x", -264 , "time", 1 ,"easetype", "easeInOutQuad", "islocal", true));
 								
-								iTween.MoveTo (GameObject.Find("pages"), iTween.Hash ("y", 0+(55-55), "time", 1 ,"easetype", "easeInOutQuad", "islocal", true));
+								iTween.MoveTo (GameObject.Find("pages"), iTween.Hash ("y", 0, "time", 1 ,"easetype", "easeInOutQuad", "islocal", true));
 								GlobalStore.current_heli = 5; 
 								GlobalStore.curhelimaxdamage = 130;
 							}
@@ -556,11 +543,11 @@ for (i = 1; i <=  GlobalStore.max_levels; i++) {
 							else if (a.name == "select_h6" && a.renderer.enabled) {
 								if (GlobalStore.helistore_5){
 								click_sound.Play();
-								iTween.MoveTo(gameObject, iTween.Hash("x", -132+(55-55) , "time", 1 ,"easetype", "easeInOutQuad", "islocal", true));
+								iTween.MoveTo(gameObject, iTween.Hash("x", -132 , "time", 1 ,"easetype", "easeInOutQuad", "islocal", true));
 								
-								iTween.MoveTo (GameObject.Find("SelectHelicopter"), iTween.Hash ("x", -264+(55-55) , "time", 1 ,"easetype", "easeInOutQuad", "islocal", true));
+								iTween.MoveTo (GameObject.Find("SelectHelicopter"), iTween.Hash ("x", -264 , "time", 1 ,"easetype", "easeInOutQuad", "islocal", true));
 								
-								iTween.MoveTo (GameObject.Find("pages"), iTween.Hash ("y", 0+(55-55), "time", 1 ,"easetype", "easeInOutQuad", "islocal", true));
+								iTween.MoveTo (GameObject.Find("pages"), iTween.Hash ("y", 0, "time", 1 ,"easetype", "easeInOutQuad", "islocal", true));
 								GlobalStore.current_heli = 6; 
 								GlobalStore.curhelimaxdamage = 150;
 							}
@@ -603,12 +590,11 @@ for (i = 1; i <=  GlobalStore.max_levels; i++) {
 									iTween.MoveTo (GameObject.Find("logo"), iTween.Hash ("y", 36 , "time", 1 ,"easetype", "easeInOutQuad", "islocal", true));
 									iTween.MoveTo (GameObject.Find("touch"), iTween.Hash ("y", -34.40955f , "time", 1,"easetype", "easeInOutQuad", "islocal", true));
 									iTween.MoveTo (GameObject.Find("copyright"), iTween.Hash ("y", -39.59958f , "time", 1,"easetype", "easeInOutQuad" , "islocal", true));
-									var new_a_4a = 132+(55-55)*GlobalStore.physic_koef;
 									var a_pos4 = GameObject.Find("SelectHelicopter").transform.localPosition;
-									a_pos4.x = new_a_4a;
+									a_pos4.x = 132;
 									GameObject.Find("SelectHelicopter").transform.localPosition = a_pos4;
 									iTween.MoveTo (GameObject.Find("SelectHelicopter"), iTween.Hash ("x", 0, "time", 1 ,"easetype", "easeInOutQuad", "islocal", true));
-									iTween.MoveTo (GameObject.Find("pages"), iTween.Hash ("y", 5+(55-55), "time", 1 ,"easetype", "easeInOutQuad", "delay",0.5f,"islocal", true));
+									iTween.MoveTo (GameObject.Find("pages"), iTween.Hash ("y", 5, "time", 1 ,"easetype", "easeInOutQuad", "delay",0.5f,"islocal", true));
 									state = 1;
 									HeliPage2Show();
 								}
