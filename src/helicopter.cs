@@ -183,17 +183,15 @@ public class helicopter : MonoBehaviour
 		if (Input.GetKey(KeyCode.RightArrow) || (button_right.transform.localScale.x==14)) { // ВПРАВО
 			if (speed<2) speed=speed+(0.1f*GlobalStore.control_sensitivity);
 			
-			int xx = 13;
 			Vector3 scalec = button_right.transform.localScale;
-			scalec.x = xx;
+			scalec.x = 13;
 			button_right.transform.localScale = scalec;
 		}
 		if (Input.GetKey(KeyCode.LeftArrow) || (button_left.transform.localScale.x==14)) { // ВЛЕВО
 			if (speed>-2) speed=speed-(0.1f*GlobalStore.control_sensitivity);
 			
-			int xx = 13;
 			Vector3 scalec = button_left.transform.localScale;
-			scalec.x = xx;
+			scalec.x = 13;
 			button_left.transform.localScale = scalec;
 		}
 		if (Input.GetKey(KeyCode.UpArrow) || (button_up.transform.localScale.x==14)) { // ВВЕРХ
@@ -201,9 +199,8 @@ public class helicopter : MonoBehaviour
 			
 			if (rotor_pitch<1) rotor_pitch=1;
 			
-			int xx = 13;
 			Vector3 scalec = button_up.transform.localScale;
-			scalec.x = xx;
+			scalec.x = 13;
 			button_up.transform.localScale = scalec;
 		}
 		
@@ -426,9 +423,8 @@ public class helicopter : MonoBehaviour
 					overlay.renderer.enabled = true;
 					iTween.FadeTo(overlay, 0.7f, 0.5f);
 					
-					int movv = -120;
 					Vector3 movedPos = GameObject.Find("moved").transform.localPosition;
-					movedPos.x = movv;
+					movedPos.x = -120;
 					GameObject.Find("moved").transform.localPosition = movedPos;
 					iTween.MoveTo(GameObject.Find("moved"),iTween.Hash("x",0,"time",0.5f,"easetype",iTween.EaseType.easeInOutQuad,"islocal",true));
 					
@@ -672,7 +668,7 @@ public class helicopter : MonoBehaviour
 		PlayerPrefs.SetInt("played_levels", GlobalStore.played_levels);
 		// The score saved is da, in the range 0–1. It stays 0 whenever this runs with is_finished
 		// false.
-		PlayerPrefs.SetFloat(RuntimeServices.op_Addition("level_score_", (object)GlobalStore.current_level), da);
+		PlayerPrefs.SetFloat(RuntimeServices.op_Addition("level_score_", GlobalStore.current_level), da);
 		PlayerPrefs.Save();
 	
 	}
@@ -698,9 +694,8 @@ public class helicopter : MonoBehaviour
 	
 	public virtual void moveHeliOut() {
 		// The helicopter is moved to height 100 so the debris can take its place on screen.
-		var tt = 100;
 		Vector3 hp = GameObject.Find("Helicopter").transform.position;
-		hp.y = tt;
+		hp.y = 100;
 		GameObject.Find("Helicopter").transform.position = hp;
 	}
 	
@@ -756,9 +751,8 @@ public class helicopter : MonoBehaviour
 		GameObject.Find("next").renderer.enabled = true;
 		
 		// On a crash, "next" is dimmed to alpha 0.2.
-		float dd = 0.2f;
 		Color neww = GameObject.Find("next").renderer.material.color;
-		neww.a = dd;
+		neww.a = 0.2f;
 		GameObject.Find("next").renderer.material.color = neww;
 		
 		
@@ -772,12 +766,10 @@ public class helicopter : MonoBehaviour
 			GameObject.Find("overglow").renderer.enabled = true;
 		}
 		
-		GameObject compll = GameObject.Find("complete");
-		compll.renderer.enabled = false;
+		GameObject.Find("complete").renderer.enabled = false;
 		
-		var movv = -120;
 		Vector3 movedPos = GameObject.Find("moved").transform.localPosition;
-		movedPos.x = movv;
+		movedPos.x = -120;
 		GameObject.Find("moved").transform.localPosition = movedPos;
 		iTween.MoveTo(GameObject.Find("moved"),iTween.Hash("x",0,"time",0.5f,"easetype",iTween.EaseType.easeInOutQuad,"islocal",true));
 		
