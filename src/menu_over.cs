@@ -79,29 +79,29 @@ public class menu_over : MonoBehaviour
 						color.a = 0.5f;
 						GameObject.Find("joy_left").renderer.material.color = color;
 					}
-					GameObject gameObject = default(GameObject);
+					GameObject button = null;
 					if (ray.x != 0)
 					{
-						gameObject = GetNearestTaggedObject("Menu", ray);
+						button = GetNearestTaggedObject("Menu", ray);
 					}
 					// If the touch's x is 0, or no visible Menu object exists, the touch presses nothing.
-					if (!(bool)gameObject)
+					if (!button)
 					{
 						continue;
 					}
-					if (gameObject.name == "button_up")
+					if (button.name == "button_up")
 					{
-						gameObject.transform.localScale = new Vector3(14f, gameObject.transform.localScale.y, gameObject.transform.localScale.z);
+						button.transform.localScale = new Vector3(14f, button.transform.localScale.y, button.transform.localScale.z);
 					}
-					if (gameObject.name == "button_right")
+					if (button.name == "button_right")
 					{
-						gameObject.transform.localScale = new Vector3(14f, gameObject.transform.localScale.y, gameObject.transform.localScale.z);
+						button.transform.localScale = new Vector3(14f, button.transform.localScale.y, button.transform.localScale.z);
 					}
-					if (gameObject.name == "button_left")
+					if (button.name == "button_left")
 					{
-						gameObject.transform.localScale = new Vector3(14f, gameObject.transform.localScale.y, gameObject.transform.localScale.z);
+						button.transform.localScale = new Vector3(14f, button.transform.localScale.y, button.transform.localScale.z);
 					}
-					if (gameObject.name == "joy_left")
+					if (button.name == "joy_left")
 					{
 						// The first touch point is kept as the drag origin, and a coordinate of 0
 						// counts as "not set".
@@ -115,24 +115,24 @@ public class menu_over : MonoBehaviour
 						}
 						// Scale is 13 minus 0.02 for each pixel of drag. Example: a drag 50 px
 						// right of the origin gives 13 - (-50 × 0.02) = 14.
-						gameObject.transform.localScale = new Vector3(13f - (joypos.x - Input.GetTouch(i).position.x) * 0.02f, gameObject.transform.localScale.y, gameObject.transform.localScale.z);
-						gameObject.transform.localScale = new Vector3(gameObject.transform.localScale.x, 13f - (joypos.y - Input.GetTouch(i).position.y) * 0.02f, gameObject.transform.localScale.z);
+						button.transform.localScale = new Vector3(13f - (joypos.x - Input.GetTouch(i).position.x) * 0.02f, button.transform.localScale.y, button.transform.localScale.z);
+						button.transform.localScale = new Vector3(button.transform.localScale.x, 13f - (joypos.y - Input.GetTouch(i).position.y) * 0.02f, button.transform.localScale.z);
 						// x and y are each clamped to the range 12 to 14.
-						if (gameObject.transform.localScale.x > 14)
+						if (button.transform.localScale.x > 14)
 						{
-							gameObject.transform.localScale = new Vector3(14f, gameObject.transform.localScale.y, gameObject.transform.localScale.z);
+							button.transform.localScale = new Vector3(14f, button.transform.localScale.y, button.transform.localScale.z);
 						}
-						if (gameObject.transform.localScale.x < 12)
+						if (button.transform.localScale.x < 12)
 						{
-							gameObject.transform.localScale = new Vector3(12f, gameObject.transform.localScale.y, gameObject.transform.localScale.z);
+							button.transform.localScale = new Vector3(12f, button.transform.localScale.y, button.transform.localScale.z);
 						}
-						if (gameObject.transform.localScale.y > 14)
+						if (button.transform.localScale.y > 14)
 						{
-							gameObject.transform.localScale = new Vector3(gameObject.transform.localScale.x, 14f, gameObject.transform.localScale.z);
+							button.transform.localScale = new Vector3(button.transform.localScale.x, 14f, button.transform.localScale.z);
 						}
-						if (gameObject.transform.localScale.y < 12)
+						if (button.transform.localScale.y < 12)
 						{
-							gameObject.transform.localScale = new Vector3(gameObject.transform.localScale.x, 12f, gameObject.transform.localScale.z);
+							button.transform.localScale = new Vector3(button.transform.localScale.x, 12f, button.transform.localScale.z);
 						}
 					}
 				}
@@ -148,7 +148,7 @@ public class menu_over : MonoBehaviour
 			iTween.MoveTo(GameObject.Find("exitpromt"), iTween.Hash("y", -15, "time", 0.5f, "easetype", "easeInOutQuad"));
 			// With no "Helicopter" object present the prompt was opened from the level-end panel,
 			// so that panel slides back in and state returns to 1.
-			if ((bool)GameObject.Find("Helicopter"))
+			if (GameObject.Find("Helicopter"))
 			{
 				iTween.FadeTo(overlay, 0f, 0.5f);
 			}
@@ -195,8 +195,7 @@ public class menu_over : MonoBehaviour
 			}
 			GlobalStore.state = 1;
 			Time.timeScale = 0.001f;
-			GameObject gameObject2 = GameObject.Find("complete");
-			gameObject2.renderer.enabled = false;
+			GameObject.Find("complete").renderer.enabled = false;
 			GameObject.Find("moved").transform.localPosition = new Vector3(-120f, GameObject.Find("moved").transform.localPosition.y, GameObject.Find("moved").transform.localPosition.z);
 			iTween.MoveTo(GameObject.Find("moved"), iTween.Hash("x", 0, "time", 0.0005f, "easetype", "easeInOutQuad", "islocal", true));
 			overlay.renderer.enabled = true;
@@ -230,7 +229,7 @@ public class menu_over : MonoBehaviour
 				Time.timeScale = 1f;
 				Invoke("ExitPromtHide", 1f);
 				iTween.MoveTo(GameObject.Find("exitpromt"), iTween.Hash("y", -15, "time", 0.5f, "easetype", "easeInOutQuad"));
-				if ((bool)GameObject.Find("Helicopter"))
+				if (GameObject.Find("Helicopter"))
 				{
 					iTween.FadeTo(overlay, 0f, 0.5f);
 				}
@@ -315,8 +314,7 @@ public class menu_over : MonoBehaviour
 					}
 					GlobalStore.state = 1;
 					Time.timeScale = 0.001f;
-					GameObject gameObject3 = GameObject.Find("complete");
-					gameObject3.renderer.enabled = false;
+					GameObject.Find("complete").renderer.enabled = false;
 					GameObject.Find("moved").transform.localPosition = new Vector3(-120f, GameObject.Find("moved").transform.localPosition.y, GameObject.Find("moved").transform.localPosition.z);
 					iTween.MoveTo(GameObject.Find("moved"), iTween.Hash("x", 0, "time", 0.0005f, "easetype", "easeInOutQuad", "islocal", true));
 					overlay.renderer.enabled = true;
@@ -481,35 +479,29 @@ public class menu_over : MonoBehaviour
 	/// </summary>
 	public virtual GameObject GetNearestTaggedObject(object searchTag, Vector3 pos)
 	{
-		float num = float.PositiveInfinity;
-		object obj = searchTag;
+		float nearestDist = float.PositiveInfinity;
+		object tagName = searchTag;
 		// A non-string tag is converted through the Boo runtime before the lookup.
 		if (!(searchTag is string))
 		{
-			obj = Boo.Lang.Runtime.RuntimeServices.Coerce(obj, typeof(string));
+			tagName = Boo.Lang.Runtime.RuntimeServices.Coerce(tagName, typeof(string));
 		}
-		GameObject[] array = GameObject.FindGameObjectsWithTag((string)obj);
-		GameObject gameObject = null;
-		GameObject[] array2 = array;
-		int i = 0;
-		for (int length = array2.Length; i < length; i++)
+		GameObject[] taggedObjects = GameObject.FindGameObjectsWithTag((string)tagName);
+		GameObject nearest = null;
+		for (int i = 0; i < taggedObjects.Length; i++)
 		{
-			Vector3 position = array2[i].transform.position;
-			float num2 = (position - pos).sqrMagnitude;
-			if (!(num2 >= num) && array2[i].renderer.enabled)
+			Vector3 position = taggedObjects[i].transform.position;
+			float dist = (position - pos).sqrMagnitude;
+			if (!(dist >= nearestDist) && taggedObjects[i].renderer.enabled)
 			{
-				gameObject = array2[i];
-				num = num2;
+				nearest = taggedObjects[i];
+				nearestDist = dist;
 			}
 		}
-		return gameObject;
+		return nearest;
 	}
 
 	public virtual void Main()
-	{
-	}
-
-	public menu_over()
 	{
 	}
 }
