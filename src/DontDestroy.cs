@@ -39,9 +39,9 @@ public class DontDestroy : MonoBehaviour
 	/// </summary>
 	public virtual void  Awake()
 	{
-        UnityEngine.Object.DontDestroyOnLoad((UnityEngine.Object)this.transform.gameObject);
-        // -1 keeps the screen from dimming or sleeping during play.
-        UnityEngine.Screen.sleepTimeout = -1;
+        UnityEngine.Object.DontDestroyOnLoad(this.transform.gameObject);
+        // Keeps the screen from dimming or sleeping during play.
+        UnityEngine.Screen.sleepTimeout = SleepTimeout.NeverSleep;
         if (isLite == false)
         AppFlood.Initialize(
             "YOUR_APPFLOOD_APP_KEY",

@@ -13,8 +13,8 @@ public class energy : MonoBehaviour
     public energy()
 	{
         // One vertex per 0.5 radian step around a full circle: 2π / 0.5 + 2 ≈ 14.57, so 14.
-        size = ( int )( 2f * Mathf.PI / ( float )theta_scale + 2f );
-        PIDiv180 = 0.017453292f;
+        size = ( int )( 2f * Mathf.PI / theta_scale + 2f );
+        PIDiv180 = Mathf.Deg2Rad;
 	}
 	public virtual void  Start()
 	{
@@ -30,19 +30,18 @@ public class energy : MonoBehaviour
 		if (GlobalStore.damage == 1000) lineRenderer.renderer.enabled = false;
         // Scales damage to vertices; with 14 vertices and max damage 50, a damage of 25 draws 7
         // points.
-        float limit = (float)size / GlobalStore.curhelimaxdamage;
-		int cursize = (int)((float)GlobalStore.damage * limit);
+        float limit = size / GlobalStore.curhelimaxdamage;
+		int cursize = (int)(GlobalStore.damage * limit);
 		if (cursize > size) cursize = size;
         lineRenderer.SetVertexCount( cursize );
         for ( int i = 0; i < cursize; i++ )
         {
-            float x = r * ( ( float )Mathf.Cos( theta ));
-            float y = r * ( ( float )Mathf.Sin( theta ));
+            float x = r * Mathf.Cos( theta );
+            float y = r * Mathf.Sin( theta );
             // Sine and cosine are swapped, so the arc starts above the centre and runs clockwise.
             float z = y + curtrans.position.x;
-            float x1 = x;
             // z of -5 draws the gauge in front of the scene.
-            var pos = new Vector3 ( z, x1 + curtrans.position.y, -5 );
+            var pos = new Vector3 ( z, x + curtrans.position.y, -5 );
             lineRenderer.SetPosition( i, pos );
             theta += theta_scale;
         }

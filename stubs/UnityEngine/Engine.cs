@@ -246,6 +246,11 @@ namespace UnityEngine
         public static int sleepTimeout;
     }
 
+    public static class SleepTimeout
+    {
+        public const int NeverSleep = -1;
+    }
+
     public enum KeyCode { UpArrow, RightArrow, LeftArrow, Escape }
 
     public struct Touch
