@@ -39,7 +39,7 @@ static class World
         return text.ToString();
     }
 
-    // Runs the host as a child process, for jobs that end the process.
+    // Runs the host as a child process, for a quit that ends the process.
     public static string Process(string file, string commands, out int exitCode)
     {
         var start = new ProcessStartInfo("dotnet", typeof(Host).Assembly.Location)
