@@ -6,17 +6,17 @@ public class rotor_collision : MonoBehaviour {
 
 	private DontDestroy GlobalStore;
 
-	private GameObject col;
+	private GameObject iskry;
 
 	public virtual void Start() {
-		this.col = GameObject.Find("iskry");
+		this.iskry = GameObject.Find("iskry");
 		this.GlobalStore = (DontDestroy) GameObject.Find("GlobalStore").GetComponent(typeof(DontDestroy));
 		this.GlobalStore.damage = 0;
 	}
 
 	public virtual void OnTriggerExit(Collider collision) {
 		// Leaving any trigger hides the sparks, even while another contact is still going on.
-		this.col.renderer.enabled = false;
+		this.iskry.renderer.enabled = false;
 	}
 
 	public virtual void OnTriggerStay(Collider collision) {
@@ -33,14 +33,14 @@ public class rotor_collision : MonoBehaviour {
 		if (this.GlobalStore.damage != 1000)
 			if (name == "solid" || collision.name == "box" || collision.name == "box_r" || collision.name == "terrain" || collision.name == "zip")
 			{
-				this.col.transform.position = collision.ClosestPointOnBounds(this.transform.position);
+				this.iskry.transform.position = collision.ClosestPointOnBounds(this.transform.position);
 
-				var pos = this.col.transform.position;
+				var pos = this.iskry.transform.position;
 				// Puts the sparks at z -7 so they draw in front of the level.
 				pos.z = -7;
-				this.col.transform.position = pos;
+				this.iskry.transform.position = pos;
 
-				this.col.renderer.enabled = true;
+				this.iskry.renderer.enabled = true;
 
 				this.GlobalStore.damage = this.GlobalStore.damage + 1;
 				this.electro_sound.Play();
