@@ -639,16 +639,16 @@ public class helicopter : MonoBehaviour
 	
 		if (is_finished) {
 	
-		GameObject[] bonus = GameObject.FindGameObjectsWithTag("Bonus");
+		GameObject[] bonuses = GameObject.FindGameObjectsWithTag("Bonus");
 		float bon = 0;
 		
-		foreach (GameObject bo in bonus) if (bo.renderer.enabled==false) bon = bon+1;
+		foreach (GameObject bo in bonuses) if (bo.renderer.enabled==false) bon = bon+1;
 		
 		// da is the share of stars collected. For example, 2 of 4 stars gives 0.5, which lights
 		// two star glows. With no stars, 0/0 gives NaN, which is then replaced by 1.
-		da = bon/bonus.Length;
+		da = bon/bonuses.Length;
 		
-		if (bonus.Length==0) da = 1;
+		if (bonuses.Length==0) da = 1;
 		
 		GameObject star_glow_1 = GameObject.Find("star_glow_1");
 		GameObject star_glow_2 = GameObject.Find("star_glow_2");
