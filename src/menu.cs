@@ -28,19 +28,19 @@ public class menu: MonoBehaviour {
 		// This is the world x of the screen's right edge. The buttons below are pinned relative to
 		// it so the layout follows the device aspect ratio.
 		float delta = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width,0,0)).x;
-		var cornerPos = GameObject.Find("corner").transform.position;
-		cornerPos.x =  delta;
-		GameObject.Find("corner").transform.position = cornerPos;
+		var pos = GameObject.Find("corner").transform.position;
+		pos.x =  delta;
+		GameObject.Find("corner").transform.position = pos;
 		// Mirrors the right-edge x to the left edge, then insets it by 5.5 units scaled by
 		// physic_koef.
 		delta = -Camera.main.ScreenToWorldPoint(new Vector3(Screen.width,0,0)).x+5.5f*GlobalStore.physic_koef;
-		var ratePos = GameObject.Find("rate_app").transform.position;
-		ratePos.x =  delta;
-		GameObject.Find("rate_app").transform.position = ratePos;
+		var pos2 = GameObject.Find("rate_app").transform.position;
+		pos2.x =  delta;
+		GameObject.Find("rate_app").transform.position = pos2;
 		delta = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width,0,0)).x-5.5f*GlobalStore.physic_koef;
-		var propsPos = GameObject.Find("props_s").transform.position;
-		propsPos.x =  delta;
-		GameObject.Find("props_s").transform.position = propsPos;
+		var pos3 = GameObject.Find("props_s").transform.position;
+		pos3.x =  delta;
+		GameObject.Find("props_s").transform.position = pos3;
 		// The background's x scale follows the half-width of the view. For example, a half-width
 		// of 25 with physic_koef 1 gives a scale of 10.
 		delta = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width,0,0)).x/(2.5f*GlobalStore.physic_koef);
@@ -48,12 +48,12 @@ public class menu: MonoBehaviour {
 		backScale.x =  delta;
 		GameObject.Find("back1").transform.localScale = backScale;
 		delta = Camera.main.transform.position.x;
-		var promptPos = GameObject.Find("exitpromt").transform.position;
-		promptPos.x =  delta;
-		GameObject.Find("exitpromt").transform.position = promptPos;
-		var selectPos = GameObject.Find("SelectHelicopter").transform.position;
-		selectPos.x =  132f;
-		GameObject.Find("SelectHelicopter").transform.position = selectPos;
+		var pos5 = GameObject.Find("exitpromt").transform.position;
+		pos5.x =  delta;
+		GameObject.Find("exitpromt").transform.position = pos5;
+		var pos6 = GameObject.Find("SelectHelicopter").transform.position;
+		pos6.x =  132f;
+		GameObject.Find("SelectHelicopter").transform.position = pos6;
 	
 // Keeps played_levels at most max_levels - 1 so that "but_lev_"+(played_levels+1) below always
 // names an existing button. For example, with max_levels 20 a stored 25 becomes 19, and button 20

@@ -20,39 +20,39 @@ public class start_level : MonoBehaviour {
 
 		// The world x of the right screen edge. Negating it gives the left edge, which only holds
 		// while the camera is centred on x 0.
-		var menuPos = GameObject.Find("menu_s").transform.position;
-		menuPos.x = -Camera.main.ScreenToWorldPoint(new Vector3(Screen.width, 0, 0)).x;
-		GameObject.Find("menu_s").transform.position = menuPos;
+		var pos = GameObject.Find("menu_s").transform.position;
+		pos.x = -Camera.main.ScreenToWorldPoint(new Vector3(Screen.width, 0, 0)).x;
+		GameObject.Find("menu_s").transform.position = pos;
 
-		var renewPos = GameObject.Find("renew_s").transform.position;
-		renewPos.x = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width, 0, 0)).x;
-		GameObject.Find("renew_s").transform.position = renewPos;
+		var pos2 = GameObject.Find("renew_s").transform.position;
+		pos2.x = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width, 0, 0)).x;
+		GameObject.Find("renew_s").transform.position = pos2;
 
 		// Offsets such as 39.5 and 36 are world units measured in from the right edge, so on a
 		// screen whose right edge is at x 50 the skip button sits at x 10.5.
-		var skipPos = GameObject.Find("skip").transform.position;
-		skipPos.x = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width, 0, 0)).x - 39.5f;
-		GameObject.Find("skip").transform.position = skipPos;
+		var pos3 = GameObject.Find("skip").transform.position;
+		pos3.x = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width, 0, 0)).x - 39.5f;
+		GameObject.Find("skip").transform.position = pos3;
 
-		var cornerPos = GameObject.Find("corner").transform.position;
-		cornerPos.x = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width, 0, 0)).x - 36;
-		GameObject.Find("corner").transform.position = cornerPos;
+		var pos4 = GameObject.Find("corner").transform.position;
+		pos4.x = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width, 0, 0)).x - 36;
+		GameObject.Find("corner").transform.position = pos4;
 
 		// Only the controls for the chosen type are placed and shown. For any other value of
 		// control_type none of them appear.
 		if (this.GlobalStore.control_type == "keys")
 		{
-			var upPos = GameObject.Find("button_up").transform.position;
-			upPos.x = -Camera.main.ScreenToWorldPoint(new Vector3(Screen.width, 0, 0)).x + 2.2f;
-			GameObject.Find("button_up").transform.position = upPos;
+			var pos5 = GameObject.Find("button_up").transform.position;
+			pos5.x = -Camera.main.ScreenToWorldPoint(new Vector3(Screen.width, 0, 0)).x + 2.2f;
+			GameObject.Find("button_up").transform.position = pos5;
 
-			var rightPos = GameObject.Find("button_right").transform.position;
-			rightPos.x = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width, 0, 0)).x - 2.2f;
-			GameObject.Find("button_right").transform.position = rightPos;
+			var pos6 = GameObject.Find("button_right").transform.position;
+			pos6.x = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width, 0, 0)).x - 2.2f;
+			GameObject.Find("button_right").transform.position = pos6;
 
-			var leftPos = GameObject.Find("button_left").transform.position;
-			leftPos.x = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width, 0, 0)).x - 6.5f;
-			GameObject.Find("button_left").transform.position = leftPos;
+			var pos7 = GameObject.Find("button_left").transform.position;
+			pos7.x = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width, 0, 0)).x - 6.5f;
+			GameObject.Find("button_left").transform.position = pos7;
 
 			GameObject.Find("button_up").renderer.enabled = true;
 			GameObject.Find("button_right").renderer.enabled = true;
@@ -67,13 +67,13 @@ public class start_level : MonoBehaviour {
 
 		if (this.GlobalStore.control_type == "joy")
 		{
-			var joyLeftPos = GameObject.Find("joy_left").transform.position;
-			joyLeftPos.x = -Camera.main.ScreenToWorldPoint(new Vector3(Screen.width, 0, 0)).x + 2.2f;
-			GameObject.Find("joy_left").transform.position = joyLeftPos;
+			var pos8 = GameObject.Find("joy_left").transform.position;
+			pos8.x = -Camera.main.ScreenToWorldPoint(new Vector3(Screen.width, 0, 0)).x + 2.2f;
+			GameObject.Find("joy_left").transform.position = pos8;
 
-			var joyRightPos = GameObject.Find("joy_right").transform.position;
-			joyRightPos.x = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width, 0, 0)).x - 2.2f;
-			GameObject.Find("joy_right").transform.position = joyRightPos;
+			var pos9 = GameObject.Find("joy_right").transform.position;
+			pos9.x = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width, 0, 0)).x - 2.2f;
+			GameObject.Find("joy_right").transform.position = pos9;
 
 			// Only joy_left is made visible here. joy_right is moved but its renderer is left as
 			// it is.
